@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class UnEquip : MonoBehaviour {
+
+    public EquipToCharacter Character;
+
+    void OnMouseDown()
+    {
+        Character.RemoveAllEquipmentAndDye();
+    }//OnMouseDown
+}//UnEquip

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ChangeDustParticle : MonoBehaviour
+{
+  [Header("Dust particle to change to")]
+  public ParticleSystem pfbDustParticle;
+}

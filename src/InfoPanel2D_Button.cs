@@ -1,4 +1,5 @@
 using UnityEngine;
+using Brivetia.Managers;
 
 public class InfoPanel2D_Button : MonoBehaviour {
     public e_InfoButtonType ButtonType;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Brivetia.Managers;
 
 public class InfoPanel_Button : MonoBehaviour {
     public enum e_PanelButtonType {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using Brivetia.Managers;
 
 public class MenuButtonController : MonoBehaviour {
     [Header("Cursor Locations")]
@@ -173,12 +174,12 @@ public class MenuButtonController : MonoBehaviour {
                 case 0:
                 switch (go.name) {
                     case "Story":
-                    Button3D_Material btnmats = go.GetComponent<Button3D_Material>();
+                    Button3D btnmats = go.GetComponent<Button3D>();
                     btnmats.ClickMouse();
                     break;
 
                     case "HowToPlay":
-                    Button3D_Plane btnhtp = go.GetComponent<Button3D_Plane>();
+                    AboutButton btnhtp = go.GetComponent<AboutButton>();
                     btnhtp.ClickMouse();
                     break;
 

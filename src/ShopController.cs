@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using Brivetia.UI;
 using Brivetia.Text;
 using Brivetia.Utilities;
+using Brivetia.Managers;
 
 public class ShopController : MonoBehaviour
 {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Brivetia.Managers;
 
 public class UI_MainMenuInformation : MonoBehaviour {
     public Texture2D[] textureList;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Brivetia.Managers;
 
 public class UI_PauseScreen : MonoBehaviour {
     public AudioClip sfxClick;

@@ -12,7 +12,7 @@ public class UI_Disconnected : MonoBehaviour
         {
             txtDisconnected.text = "Disconnected from Server.";
         }
-        else if (state == MultiplayerGameState.Disconnected)
+        else if (state == MultiplayerGameState.PartnerDisconnected)
         {
             txtDisconnected.text = "Your Partner has Disconnected.";
         }

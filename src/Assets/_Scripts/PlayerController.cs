@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Brivetia.Managers;
 
 public class PlayerController : MonoBehaviour
 {
@@ -160,7 +161,7 @@ public class PlayerController : MonoBehaviour
 		//[Exceptions]
 		if( isRemotePlayer ) return;
 		if( Level_Manager.Instance != null &&
-		    Level_Manager.Instance.Game_State != e_GameState.START )
+		    Level_Manager.Instance.Game_State != e_GameState.INGAME )
 			return;
 
 		if (reachedEndPoint)

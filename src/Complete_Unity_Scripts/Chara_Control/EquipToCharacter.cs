@@ -238,7 +238,7 @@ public class EquipToCharacter : MonoBehaviour
 			legBL.localPosition = Vector3.zero;
 			legBR.localPosition = Vector3.zero;
 			
-			legFR.localScale = new Vector3(-1.0f * legFR.localScale.x, legFR.localScale.y, legFR.localScale.z);
+			legBR.localScale = new Vector3(-1.0f * legBR.localScale.x, legBR.localScale.y, legBR.localScale.z);
 			
 			//set the rendering of all the legs to be in the same rendering layer as the character
 			legFR.gameObject.SetLayerRecursively(gameObject.layer);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Brivetia.Managers;
 
 
 [AddComponentMenu("Controls and Actions/Trigger etc/Create PopUp When Contact")]

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Brivetia.Managers;
 
 //This script controls all the events of the buttons for Main Menu -> Level Select -> Levels Map Interface
 public class Button3D : MonoBehaviour {

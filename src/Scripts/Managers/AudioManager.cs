@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Brivetia.Managers
@@ -126,6 +127,11 @@ namespace Brivetia.Managers
                 }
                 return _instance;
             }
+        }
+
+        public static AudioManager Instance
+        {
+            get { return instance; }
         }
 
         public float globalVolumeSfx
@@ -298,6 +304,7 @@ namespace Brivetia.Managers
                                     break;
 
                                 case (MusicLoopMode.LoopAll):
+                                    channel.musicInfo.currentIndex = 0;
                                     if (channel.musicInfo.findByPath)
                                     {
                                         channel.audioSource.clip = Resources.Load<AudioClip>(channel.musicInfo.clipsPath[0]);
@@ -511,6 +518,151 @@ namespace Brivetia.Managers
 
             _inUseCount++;
             return currentReferenceNo++;
+        }
+
+        // Muting keeps the volume to go back to
+        private bool _mutedMusic, _mutedSfx;
+        private float _unmutedVolumeMusic, _unmutedVolumeSfx;
+
+        // Sources owned by callers, with the volume they were played at, kept at the effects volume
+        private readonly Dictionary<AudioSource, float> ownedSources = new Dictionary<AudioSource, float>();
+
+        // The music played through Playlist
+        private MusicDescriptor playlistMusic;
+        private bool _loopAll;
+
+        /// <summary>
+        /// Play a sound effect on a free channel (see PlaySoundEffect).
+        /// </summary>
+        public Int64 PlayAudioClip(AudioClip audioClip, float volume = 1, bool loop = false)
+        {
+            return PlaySoundEffect(audioClip, loop, volume);
+        }
+
+        /// <summary>
+        /// Play an audio source that the caller owns at the effects volume, unless it is playing already.
+        /// </summary>
+        public void PlayAudioSource(AudioSource source, float volume, bool loop = false)
+        {
+            if (source == null || _globalVolumeSfx == 0)
+                return;
+
+            ownedSources[source] = volume;
+            source.volume = volume * _globalVolumeSfx;
+            source.loop = loop;
+            if (!source.isPlaying)
+            {
+                source.Play();
+            }
+        }
+
+        public void StopAudioSource(AudioSource source)
+        {
+            if (source == null)
+                return;
+
+            ownedSources.Remove(source);
+            source.Stop();
+        }
+
+        public void MuteBGM(bool mute)
+        {
+            if (mute == _mutedMusic)
+                return;
+
+            _mutedMusic = mute;
+            if (mute)
+            {
+                _unmutedVolumeMusic = _globalVolumeMusic;
+            }
+            globalVolumeMusic = mute ? 0 : _unmutedVolumeMusic;
+        }
+
+        public void MuteSFX(bool mute)
+        {
+            if (mute == _mutedSfx)
+                return;
+
+            _mutedSfx = mute;
+            if (mute)
+            {
+                _unmutedVolumeSfx = _globalVolumeSfx;
+            }
+            globalVolumeSfx = mute ? 0 : _unmutedVolumeSfx;
+            UpdateOwnedSourcesVolume();
+        }
+
+        public void SetBGVolume(float volume)
+        {
+            if (_mutedMusic)
+            {
+                _unmutedVolumeMusic = volume;
+            }
+            else
+            {
+                globalVolumeMusic = volume;
+            }
+        }
+
+        public void SetSFXVolume(float volume)
+        {
+            if (_mutedSfx)
+            {
+                _unmutedVolumeSfx = volume;
+            }
+            else
+            {
+                globalVolumeSfx = volume;
+            }
+            UpdateOwnedSourcesVolume();
+        }
+
+        private void UpdateOwnedSourcesVolume()
+        {
+            foreach (KeyValuePair<AudioSource, float> source in ownedSources)
+            {
+                if (source.Key != null)
+                {
+                    source.Key.volume = source.Value * _globalVolumeSfx;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The clips of the music, played one after the other through PlayMusic. Setting it starts them
+        /// (the same clips already playing go on).
+        /// </summary>
+        public AudioClip[] Playlist
+        {
+            get { return playlistMusic != null ? playlistMusic.clips : null; }
+            set
+            {
+                MusicDescriptor music = new MusicDescriptor
+                {
+                    clips = value,
+                    loopMode = _loopAll ? MusicLoopMode.LoopAll : MusicLoopMode.LoopLastClip
+                };
+                if (PlayMusic(music) != -1)
+                {
+                    playlistMusic = music;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Whether the playlist starts over at its first clip after the last one; otherwise its last clip repeats.
+        /// </summary>
+        public bool LoopAll
+        {
+            get { return _loopAll; }
+            set
+            {
+                _loopAll = value;
+                if (playlistMusic != null)
+                {
+                    playlistMusic.loopMode = value ? MusicLoopMode.LoopAll : MusicLoopMode.LoopLastClip;
+                }
+            }
         }
     }
 }

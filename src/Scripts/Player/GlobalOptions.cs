@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
+using Brivetia.Managers;
 
 public class GlobalOptions : MonoBehaviour {
     #region VARIABLES

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Brivetia.Managers;
 
 public class CollectiblesManager : MonoBehaviour {
 

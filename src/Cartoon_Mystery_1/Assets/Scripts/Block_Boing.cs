@@ -1,4 +1,5 @@
 using UnityEngine;
+using Brivetia.Managers;
 
 /// <summary>
 /// Basil boing class (for the Crystal Cave level)

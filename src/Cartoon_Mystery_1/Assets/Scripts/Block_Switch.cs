@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using Brivetia.Managers;
 
 public class Block_Switch : Photon.MonoBehaviour {
 	[System.Serializable]
@@ -102,7 +103,7 @@ public class Block_Switch : Photon.MonoBehaviour {
 			return;
 
 		// do the remote things
-		this.photonView.RpcSecure ("SteppedOnThis", PhotonTargets.All, true, (byte) controller.playerNo);
+		this.photonView.RpcSecure ("SteppedOnThis", PhotonTargets.All, true, controller.playerNo);
 	}
 	
 	void OnCollisionExit(Collision col)
@@ -112,7 +113,7 @@ public class Block_Switch : Photon.MonoBehaviour {
 		if (controller == null || controller.isRemotePlayer)  // remote player press the button
 			return;
 
-		this.photonView.RpcSecure ("ExitThis", PhotonTargets.All, true, (byte) controller.playerNo);
+		this.photonView.RpcSecure ("ExitThis", PhotonTargets.All, true, controller.playerNo);
 	}
 
 	#region PUN stuff

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using Brivetia.Managers;
 
 /// <summary>
 /// Block_Turtle class (for the Underwater level)

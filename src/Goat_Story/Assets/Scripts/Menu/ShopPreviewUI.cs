@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Brivetia.UI;
 using Brivetia.Utilities;
+using Brivetia.Managers;
 
 /// <summary>
 /// Displays a preview of what a character will look like if the player is to buy a particular item from the shop.

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using Steamworks;
 using UnityEngine;
+using Brivetia.Managers;
 
 public class Level_Manager : Photon.PunBehaviour {
     public int Coins;

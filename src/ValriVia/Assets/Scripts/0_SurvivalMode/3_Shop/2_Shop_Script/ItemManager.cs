@@ -9,10 +9,25 @@ public class ItemManager : ScriptableObject
 		get
 		{
 			if(_instance == null)
-				_instance = Resources.Load<ItemManager>("ItemManager");
+				_instance = SetCharacters(Resources.Load<ItemManager>("ItemManager"));
 			
 			return _instance;
 		}
+	}
+	
+	// each dye's and equipment's goat is the one whose array holds it
+	static ItemManager SetCharacters(ItemManager m)
+	{
+		if (m == null) return null;
+		ShopItemDye[][] dyes = { m.tempoDyes, m.chubbsDyes, m.donutDyes, m.noodlesDyes };
+		ShopItemEqp[][] eqps = { m.tempoEqp, m.chubbsEqp, m.donutEqp, m.noodlesEqp };
+		e_Character[] charas = { e_Character.Tempo, e_Character.Chubbs, e_Character.Donut, e_Character.Noodles };
+		for (int i = 0; i < charas.Length; i++)
+		{
+			if (dyes[i] != null) foreach (ShopItemDye d in dyes[i]) d.character = charas[i];
+			if (eqps[i] != null) foreach (ShopItemEqp e in eqps[i]) e.character = charas[i];
+		}
+		return m;
 	}
 	
 	[Header("Dyes")]

@@ -1,0 +1,13 @@
+namespace Brivetia.Animation
+{
+	/// <summary>
+	/// The easing equation a tween follows (see Easing).
+	/// </summary>
+	public enum EaseType
+	{
+		Linear,
+		OutQuad,
+		OutQuart,
+		OutExpo
+	}
+}

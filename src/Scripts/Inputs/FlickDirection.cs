@@ -1,0 +1,11 @@
+namespace Brivetia.Inputs
+{
+    public enum FlickDirection
+    {
+        None,
+        Up,
+        Right,
+        Down,
+        Left
+    }
+}

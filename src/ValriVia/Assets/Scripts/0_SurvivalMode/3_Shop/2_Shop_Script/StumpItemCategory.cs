@@ -1,0 +1,11 @@
+/// <summary>
+/// The wardrobe's item categories (see ItemManager.GetAvailableItems).
+/// </summary>
+public enum StumpItemCategory
+{
+	Dye,
+	Head,
+	Neck,
+	Body,
+	Feet,
+}

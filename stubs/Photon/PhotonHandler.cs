@@ -1,0 +1,23 @@
+// Stand-in for Photon PUN: PhotonHandler, the hidden "PhotonMono" object whose Update delivers the server's queued answers.
+using UnityEngine;
+
+internal class PhotonHandler : MonoBehaviour
+{
+	static PhotonHandler instance;
+
+	internal static void Ensure()
+	{
+		if (instance != null) return;
+		var go = new GameObject("PhotonMono");
+		DontDestroyOnLoad(go);
+		instance = go.AddComponent<PhotonHandler>();
+	}
+
+	void Update()
+	{
+		PhotonNetwork.networkingPeer.CheckLevelLoaded();
+		// Only what was queued before this frame; an answer may pause the queue (isMessageQueueRunning = false) or disconnect.
+		for (int n = PhotonNetwork.incoming.Count; n > 0 && PhotonNetwork.incoming.Count > 0 && PhotonNetwork.isMessageQueueRunning; n--)
+			PhotonNetwork.incoming.Dequeue()();
+	}
+}

@@ -1,0 +1,9 @@
+// Stand-in for Photon PUN: PhotonTargets, who receives an RPC.
+public enum PhotonTargets
+{
+	All,
+	Others,
+	MasterClient,
+	AllBuffered,
+	OthersBuffered
+}

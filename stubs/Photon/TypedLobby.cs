@@ -1,0 +1,4 @@
+// Stand-in for Photon PUN: TypedLobby (the game passes null: the default lobby, the only one here).
+public class TypedLobby
+{
+}

@@ -1,0 +1,14 @@
+// Stand-in for Steamworks.NET's SteamManager script: Initialized is a plain setting (no Steam client is started);
+// while it is true the component's Update runs SteamAPI.RunCallbacks, as the script does.
+using Steamworks;
+using UnityEngine;
+
+public class SteamManager : MonoBehaviour
+{
+	public static bool Initialized { get; set; }
+
+	void Update()
+	{
+		if (Initialized) SteamAPI.RunCallbacks();
+	}
+}

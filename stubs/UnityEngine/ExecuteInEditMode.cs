@@ -1,0 +1,8 @@
+// Stand-in for the Unity engine: ExecuteInEditMode, runs a script in the editor too (no effect here).
+using System;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class ExecuteInEditMode : Attribute { }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine: HeaderAttribute, an editor heading (no effect here).
+using System;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+	public class HeaderAttribute : Attribute
+	{
+		public readonly string header;
+
+		public HeaderAttribute(string header) { this.header = header; }
+	}
+}

@@ -1,0 +1,8 @@
+// Stand-in for the Unity engine: HideInInspector, an editor hint (no effect here).
+using System;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class HideInInspector : Attribute { }
+}

@@ -1,0 +1,5 @@
+// Stand-in for the Unity engine: MeshRenderer, the renderer of a mesh.
+namespace UnityEngine
+{
+	public class MeshRenderer : Renderer { }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the Unity engine: the RaycastHit result that the physics stand-in fills in.
+namespace UnityEngine
+{
+	public struct RaycastHit
+	{
+		public Collider collider;
+		public Vector3 point;
+		public Vector3 normal;
+		public float distance;
+	}
+}

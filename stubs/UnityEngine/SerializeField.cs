@@ -1,0 +1,8 @@
+// Stand-in for the Unity engine: SerializeField, a private field Unity saves (and Instantiate copies).
+using System;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class SerializeField : Attribute { }
+}

@@ -40,13 +40,13 @@ namespace UnityEngine
 			map[s] = g;
 			g.tag = s.tag;
 			g.layer = s.layer;
-			if (!s.activeSelf) g.SetActive(false);
 			foreach (Component c in s.components)
 			{
 				Component n = (Component)Activator.CreateInstance(c.GetType(), true);
 				g.Attach(n);
 				map[c] = n;
 			}
+			if (!s.activeSelf) g.SetActive(false);
 			Transform t = g.transform;
 			t.localPosition = src.localPosition;
 			t.localRotation = src.localRotation;

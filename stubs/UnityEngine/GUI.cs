@@ -63,12 +63,16 @@ namespace UnityEngine
 			Event.current = null;
 		}
 
-		// For Host.Reset: forgets queued events, focus and skin.
+		// For Host.Reset: forgets queued events, focus and skin, and puts the other media statics back to their defaults.
 		internal static void Reset()
 		{
 			Event.TakeQueued();
 			s_Skin = null;
 			s_Focused = s_NextName = null;
+			AudioListener.volume = 1f;
+			RenderSettings.ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
+			RenderSettings.fogColor = new Color(0.5f, 0.5f, 0.5f, 1f);
+			RenderSettings.fogDensity = 0.01f;
 		}
 
 		// A button answers a MouseDown event: one naming a control (Event.controlName) presses the button whose text or

@@ -191,7 +191,7 @@ public class UI_Multiplay : Photon.PunBehaviour
         while (ri < rooms.Length)
         {
             RoomInfo room = rooms[ri];
-            object stateObj = -1; room.customProperties.TryGetValue("state", out stateObj);
+            object stateObj = room.customProperties["state"] ?? -1;
             if ((int) stateObj == -1)
             {
                 Debug.Log("Room " + room.name + " invalid!");
@@ -208,7 +208,7 @@ public class UI_Multiplay : Photon.PunBehaviour
 
             string name = room.name;
 
-            object levelObj = 0; room.customProperties.TryGetValue("level", out levelObj);
+            object levelObj = room.customProperties["level"] ?? 0;
             object difficultyObj = 0; room.customProperties.TryGetValue("difficulty", out difficultyObj);
 
             if ((int) levelObj <= 0)

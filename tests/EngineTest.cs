@@ -1,10 +1,11 @@
 using UnityEngine;
 
-// Every test starts on a fresh engine: the stand-in's state is static, and tests run one at a time.
+// Every test starts on a fresh engine (its state is static, and tests run one at a time), with the same random numbers.
 public abstract class EngineTest
 {
 	protected EngineTest()
 	{
 		Host.Reset();
+		Random.InitState(1);
 	}
 }

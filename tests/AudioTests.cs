@@ -4,6 +4,7 @@ using Brivetia.Managers;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Fixture;
 
 // Issue 5: the game's sound and music through Brivetia.Managers.AudioManager.
 public class AudioTests : EngineTest
@@ -21,12 +22,10 @@ public class AudioTests : EngineTest
 		return clip;
 	}
 
-	[Theory]
-	[InlineData(0, 480, 2)]	// left of the first wraps round to the last
-	[InlineData(2, 720, 0)]	// right of the last wraps round to the first
-	public void MusicMenuArrow_WrapsAndSavesChoice_ClickPlaysOnChannelFreedAtItsEnd(int saved, float x, int chosen)
+	[Fact]	// (the left arrow's wrap: SurvivalTests)
+	public void MusicMenuArrow_WrapsAndSavesChoice_ClickPlaysOnChannelFreedAtItsEnd()
 	{
-		SurvivalSettings.SetMusic(saved);
+		SurvivalSettings.SetMusic(2);
 		AudioClip click = new AudioClip("Click", 0.2f);
 		SwitchMusic menu = new GameObject("Music").AddComponent<SwitchMusic>();
 		menu.musicList = new[] { e_Music.Braying_In_The_Barn, e_Music.Chubbs__Theme, e_Music.Tempo_s_Theme };
@@ -36,9 +35,9 @@ public class AudioTests : EngineTest
 		menu.buttonWidth = 40;
 		Host.Frames(1);
 
-		Event.Enqueue(new Event { type = EventType.MouseDown, mousePosition = new Vector2(x, 110) });
+		Event.Enqueue(new Event { type = EventType.MouseDown, mousePosition = new Vector2(720, 110) });	// right of the last wraps round to the first
 		Host.Frames(1);
-		Assert.Equal(chosen, SurvivalSettings.GetMusic());
+		Assert.Equal(0, SurvivalSettings.GetMusic());
 		Assert.Equal(1, AudioManager.Instance.inUseCount);
 		Assert.NotNull(Playing(click));
 
@@ -136,7 +135,7 @@ public class AudioTests : EngineTest
 	[InlineData("Level", false)]
 	public void SceneChange_StopsEffects_AndMusicOnlyForAnotherScene(string next, bool musicGoesOn)
 	{
-		BrivetiaTests.RegisterSceneManager();
+		RegisterSceneManager();
 		Application.LoadLevel("Menu");
 		Host.Frames(1);
 		AudioManager am = AudioManager.Instance;

@@ -6,6 +6,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Fixture;
 using Activation = Block_Move.MoveActivationMode;
 using MoveMode = Block_Move.PlatformMoveMode;
 
@@ -21,7 +22,7 @@ public class BlockTests : EngineTest
 		GameAssets.Register();
 		new GameObject("Input").AddComponent<InputSetup>();
 		new GameObject("Settings").AddComponent<LevelSettingsBehaviour>().level = 1;
-		new GameObject("Camera").AddComponent<Camera>().tag = "MainCamera";
+		MainCamera();
 		LevelUI ui = new GameObject("UI").AddComponent<LevelUI>();
 		ui.uiInGame = new GameObject("In Game").AddComponent<UI_InGame>();
 		ui.uiInGame.enabled = false;
@@ -45,7 +46,7 @@ public class BlockTests : EngineTest
 	// A block with its collider and PhotonView, set up before it wakes.
 	static T Block<T>(Vector3 at, Vector3 size, Action<T> set = null) where T : Component
 	{
-		return SurvivalTests.Make<T>(typeof(T).Name, b =>
+		return Make<T>(typeof(T).Name, b =>
 		{
 			b.transform.position = at;
 			b.gameObject.AddComponent<BoxCollider>().size = size;
@@ -76,9 +77,9 @@ public class BlockTests : EngineTest
 		return Block<Block_Switch>(at, new Vector3(2, 0.2f, 2), s =>
 		{
 			s.objectsToActivate = linked;
-			SurvivalTests.Set(s, "switchMode", mode);
-			SurvivalTests.Set(s, "switchTransform", Child(s, "Button").transform);
-			SurvivalTests.Set(s, "soundFx", Array.CreateInstance(typeof(Block_Switch).GetNestedType("DelayedSfx", BindingFlags.NonPublic), 0));
+			Set(s, "switchMode", mode);
+			Set(s, "switchTransform", Child(s, "Button").transform);
+			Set(s, "soundFx", Array.CreateInstance(typeof(Block_Switch).GetNestedType("DelayedSfx", BindingFlags.NonPublic), 0));
 		});
 	}
 
@@ -165,8 +166,8 @@ public class BlockTests : EngineTest
 	public void Hazard_KillsGoatThatRunsIn_CountingTheDeath(string hazard, bool slides, bool dies)
 	{
 		PlayerController goat = Level(new Vector3(0, -0.05f, -5));
-		SurvivalTests.Box("Floor", new Vector3(0, -0.5f, 0), new Vector3(20, 1, 20), false).tag = "Floor";
-		GameObject h = SurvivalTests.Box(hazard, new Vector3(0, 1.5f, 0), new Vector3(4, 1, 1), true);
+		Box("Floor", new Vector3(0, -0.5f, 0), new Vector3(20, 1, 20), false).tag = "Floor";
+		GameObject h = Box(hazard, new Vector3(0, 1.5f, 0), new Vector3(4, 1, 1), true);
 		if (hazard == "Spikes") h.AddComponent<tBlock_JumpOver>().JumpBlockType = tBlock_JumpOver.e_JumpBlockType.SPIKES;
 		if (hazard == "Slide") h.AddComponent<tBlock_SlideUnder>();
 		Host.MakingAssets = true;
@@ -195,7 +196,7 @@ public class BlockTests : EngineTest
 		Host.MakingAssets = false;
 		Base_Block trap = new GameObject("Trap").AddComponent<Base_Block>();
 		trap.Block_Type = Base_Block.e_Block_Type.JUMP_TRAP;
-		CreatePopUpOnTrigger zone = SurvivalTests.Box("Zone", Vector3.zero, new Vector3(4, 1, 1), true, trap.transform).AddComponent<CreatePopUpOnTrigger>();
+		CreatePopUpOnTrigger zone = Box("Zone", Vector3.zero, new Vector3(4, 1, 1), true, trap.transform).AddComponent<CreatePopUpOnTrigger>();
 		zone.popUp_Prefab = popUp;
 		zone.delay = 1;
 		for (int pass = 0; pass < 3; pass++)

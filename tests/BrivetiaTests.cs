@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Brivetia.Inputs;
 using Brivetia.Managers;
 using Brivetia.Pooling;
@@ -8,6 +7,7 @@ using Brivetia.Text;
 using Brivetia.UI;
 using UnityEngine;
 using Xunit;
+using static Fixture;
 
 // Issue 4: the Brivetia library's touch, joystick, text, layout, scene and pooling jobs.
 public class BrivetiaTests : EngineTest
@@ -26,37 +26,10 @@ public class BrivetiaTests : EngineTest
 		return prefab;
 	}
 
-	// A serialized field as a scene or prefab would hold it.
-	internal static void Set(object o, string field, object value)
-	{
-		for (System.Type t = o.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (f != null) { f.SetValue(o, value); return; }
-		}
-		throw new System.MissingFieldException(field);
-	}
-
-	// The "Prefabs/SceneManager" prefab with its cutout transition (a background renderer it fades).
-	internal static void RegisterSceneManager()
-	{
-		Host.MakingAssets = true;
-		GameObject cutout = new GameObject("Cutout");
-		GameObject bg = new GameObject("Bg");
-		bg.transform.parent = cutout.transform;
-		Set(cutout.AddComponent<CutoutScreenTransition>(), "bg", bg.AddComponent<MeshRenderer>());
-		GameObject manager = new GameObject("SceneManager");
-		Set(manager.AddComponent<SceneManager>(), "sceneTransitionPfb", cutout.GetComponent<CutoutScreenTransition>());
-		Resources.Register("Prefabs/SceneManager", manager);
-		Host.MakingAssets = false;
-	}
-
 	// A 2D UI camera: 10 world units high, 72 pixels a unit at 1280x720, looking down +z from z = -10.
 	static Camera UICamera()
 	{
-		GameObject go = new GameObject("Camera") { tag = "MainCamera" };
-		go.transform.position = new Vector3(0, 0, -10);
-		Camera cam = go.AddComponent<Camera>();
+		Camera cam = MainCamera(-10);
 		cam.orthographic = true;
 		return cam;
 	}

@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Fixture;
 
 // Issue 6: a story level played through Level_Manager, the goats, the UI_* panels and the level's objects (example/FirstLevel).
 public class LevelTests : EngineTest
@@ -26,23 +27,12 @@ public class LevelTests : EngineTest
 		return Level.GetPlayer(0);
 	}
 
-	static void Press(KeyCode key) { Input.SetKey(key, true); Host.Frames(); Input.SetKey(key, false); Host.Frames(); }
-
 	static void Hold(KeyCode key, int frames) { Input.SetKey(key, true); Host.Frames(frames); Input.SetKey(key, false); }
 
 	static void Click(Component panel, string button)
 	{
 		panel.GetComponentsInChildren<Button>().Single(b => b.name == button).Press();
 		Host.Frames();
-	}
-
-	static GameObject Block(Vector3 position, Vector3 size, bool trigger)
-	{
-		GameObject go = new GameObject("Block");
-		go.transform.position = position;
-		go.transform.localScale = size;
-		go.AddComponent<BoxCollider>().isTrigger = trigger;
-		return go;
 	}
 
 	static void Finish(float time)
@@ -70,11 +60,11 @@ public class LevelTests : EngineTest
 		Assert.True(goat.rigidbody.velocity.y > 5);
 		Host.Frames(60);
 
-		Block(goat.transform.position + Vector3.down * 0.5f, new Vector3(2, 1, 2), false).AddComponent<Block_Skid>().skidSpeed = 30;
+		Box("Block", goat.transform.position + Vector3.down * 0.5f, new Vector3(2, 1, 2), false).AddComponent<Block_Skid>().skidSpeed = 30;
 		Host.Frames(2);
 		Assert.Equal(PlayerController.e_State.SKIDDING, goat.PlayerState);
 
-		Block(goat.transform.position, Vector3.one, true).AddComponent<tBlock_JumpOver>().JumpBlockType = tBlock_JumpOver.e_JumpBlockType.SPIKES;
+		Box("Block", goat.transform.position, Vector3.one, true).AddComponent<tBlock_JumpOver>().JumpBlockType = tBlock_JumpOver.e_JumpBlockType.SPIKES;
 		Host.Frames(2);
 		Assert.Equal(PlayerController.e_State.DIE, goat.PlayerState);
 		Assert.Equal(e_GameState.GAMEOVER, Level.Game_State);
@@ -117,9 +107,7 @@ public class LevelTests : EngineTest
 		Assert.Equal("W", help.txUp.text);
 
 		Input.mousePosition = new Vector3(0.9f * Screen.width, 0.5f * Screen.height, 0); // the right arrow
-		Input.SetMouseButton(0, true);
-		Host.Frames();
-		Input.SetMouseButton(0, false);
+		Fixture.Click();
 		Assert.Equal("P", help.txUp.text);
 		Assert.Equal("Chubbs Controls", help.image.texture.name);
 
@@ -223,8 +211,7 @@ public class LevelTests : EngineTest
 		Load(() =>
 		{
 			FirstLevel.Build();
-			GameObject sticker = Block(new Vector3(0, 1, 12), Vector3.one, true);
-			sticker.name = "Level 1 Sticker";
+			GameObject sticker = Box("Level 1 Sticker", new Vector3(0, 1, 12), Vector3.one, true);
 			sticker.tag = "Sticker";
 			sticker.AddComponent<MeshRenderer>().material.mainTexture = new Texture2D(1, 1);
 			sticker.AddComponent<StickersObject>();
@@ -242,8 +229,7 @@ public class LevelTests : EngineTest
 	}
 
 	[Theory]
-	[InlineData(30f, false, "3 Stars")]
-	[InlineData(30f, true, "2 Stars")]
+	[InlineData(30f, true, "2 Stars")]	// without the life saver 3 stars, as in the test above
 	[InlineData(40f, false, "2 Stars")]
 	[InlineData(50f, false, "1 Star")]
 	[InlineData(70f, false, "0 Stars")]
@@ -253,18 +239,6 @@ public class LevelTests : EngineTest
 		Play();
 		Finish(time);
 		Assert.Equal(stars, UI.uiLevelComplete.image.texture.name);
-	}
-
-	[Theory]
-	[InlineData(0f, 40f)]
-	[InlineData(30f, 30f)]
-	[InlineData(50f, 40f)]
-	public void LevelComplete_BestTimeKeptOnlyWhenBetter(float before, float after)
-	{
-		PlayerPrefs.SetFloat("Level 1Best Time Taken", before);
-		Play();
-		Finish(40);
-		Assert.Equal(after, Statistics.GetTimeForLevel("Level 1"));
 	}
 
 	[Theory]

@@ -5,6 +5,7 @@ using Steamworks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Fixture;
 
 // Issue 10: the main menu, its navigation and how-to-play carousel, level select, options, the console and the loading screen.
 public class MenuTests : EngineTest
@@ -20,10 +21,8 @@ public class MenuTests : EngineTest
 	}
 
 	static T UI<T>(string name, Transform parent) where T : Component { return Go(name, parent).AddComponent<T>(); }
-	static Texture2D Tex() { return new Texture2D(1, 1); }
 	static AudioClip Clip(string name) { return new AudioClip(name, 1f); }
 	static Texture Shown(Component c) { return c.renderer.material.mainTexture; }
-	static bool Played(AudioClip clip) { return Object.FindObjectsOfType<AudioSource>().Any(s => s.clip == clip && s.isPlaying); }
 
 	// A clickable 3D menu object: collider and renderer, in front of the main camera.
 	static T Clickable<T>(string name, Vector3 at, Transform parent = null) where T : Component
@@ -35,21 +34,11 @@ public class MenuTests : EngineTest
 		return go.AddComponent<T>();
 	}
 
-	static void MainCamera()
-	{
-		Camera cam = Go("Main Camera").AddComponent<Camera>();
-		cam.tag = "MainCamera";
-		cam.transform.position = new Vector3(0, 0, -10);
-	}
-
 	static void PointAt(Component c) { Input.mousePosition = Camera.main.WorldToScreenPoint(c.transform.position); Host.Frames(); }
-	static void Click() { Input.SetMouseButton(0, true); Host.Frames(); Input.SetMouseButton(0, false); Host.Frames(); }
-	static void Key(KeyCode key) { Input.SetKey(key, true); Host.Frames(); Input.SetKey(key, false); Host.Frames(); }
 
 	static void RunLoad(string level)
 	{
-		for (int i = 0; i < 300 && (LoadScreen.IsLoading || Application.loadedLevelName != level); i++) Host.Frames();
-		Assert.Equal(level, Application.loadedLevelName);
+		RunUntil(() => !LoadScreen.IsLoading && Application.loadedLevelName == level);
 		Assert.False(LoadScreen.IsBusy);
 	}
 
@@ -135,7 +124,7 @@ public class MenuTests : EngineTest
 	public void MainMenuButtons_HoverGrowsAndGlows_ClickPlaysSoundAndLoadsLevel()
 	{
 		GameAssets.Register();
-		MainCamera();
+		MainCamera(-10);
 		GameObject panel = Go("Level Map");
 		Back_Button back = Clickable<Back_Button>("Back", new Vector3(3, 0, 0), panel.transform);
 		back.Clicked = Tex();
@@ -165,7 +154,7 @@ public class MenuTests : EngineTest
 	[Fact]
 	public void MenuNavigation_AxesSelectAndContinueClicks_ElsePlayer2MovesAndClicksPointer()
 	{
-		MainCamera();
+		MainCamera(-10);
 		GlobalOptions options = Options();
 		HowToPlay();
 		Button3D_Plane optionsButton = Clickable<Button3D_Plane>("Options", new Vector3(0, 1, 0));
@@ -176,12 +165,12 @@ public class MenuTests : EngineTest
 		// nothing selected: the second player's stick (Chubbs Left, L) moves the pointer 20 px, Continue (Space) clicks it
 		Vector3 target = Camera.main.WorldToScreenPoint(optionsButton.transform.position);
 		Input.mousePosition = target + new Vector3(20, 0, 0);
-		Key(KeyCode.L);
+		Press(KeyCode.L);
 		Assert.Equal(target.x, Input.mousePosition.x, 0);
-		Key(KeyCode.Space);
+		Press(KeyCode.Space);
 		Host.Frames();
 		Assert.True(options.Visible);
-		Key(KeyCode.Escape);
+		Press(KeyCode.Escape);
 		Assert.False(options.Visible);
 
 		// the axes move the selection (up from none: the last item), Continue clicks it
@@ -189,7 +178,7 @@ public class MenuTests : EngineTest
 		Input.SetAxis("Vertical", 1);
 		Host.Frames();
 		Input.SetAxis("Vertical", 0);
-		Key(KeyCode.Space);
+		Press(KeyCode.Space);
 		Assert.True(Host.Quit);
 	}
 
@@ -198,7 +187,7 @@ public class MenuTests : EngineTest
 	[Fact]
 	public void HowToPlay_AboutOpensCarousel_PagesShowBoundKeys_EscapeCloses()
 	{
-		MainCamera();
+		MainCamera(-10);
 		Options();
 		UI_MainMenuInformation info = HowToPlay();
 		AboutButton about = Go("HowToPlay").AddComponent<AboutButton>();
@@ -221,7 +210,7 @@ public class MenuTests : EngineTest
 		Assert.Same(about.TextureList[2], Shown(info.InformationPanel.transform));
 		Assert.Equal("", info.txUp.text);
 
-		Key(KeyCode.Escape);
+		Press(KeyCode.Escape);
 		Assert.False(info.gameObject.activeSelf);
 		Assert.Equal(0, info.textureIndex);
 	}
@@ -279,7 +268,7 @@ public class MenuTests : EngineTest
 
 	static LevelSelectUI LevelSelect()
 	{
-		MainCamera();
+		MainCamera(-10);
 		GameAssets.Register();
 		Go("Input Setup").AddComponent<InputSetup>();
 		LevelSelectButton.lastSelectedDifficulty = LevelDifficulty.Easy;
@@ -357,7 +346,7 @@ public class MenuTests : EngineTest
 		Assert.False(page.imgBtnEasy.gameObject.activeSelf);
 		Assert.False(page.imgBtnHard.gameObject.activeSelf);
 		Assert.Equal("No Record", page.txtBestTime.text);
-		Key(KeyCode.Escape);
+		Press(KeyCode.Escape);
 		Assert.False(page.isShowing);
 		Click();
 		page.Play();
@@ -393,7 +382,7 @@ public class MenuTests : EngineTest
 		Listed<Button>(o, "A_1").Press();
 		Host.Frames();
 		Assert.Equal("Press a Key", Listed<Button>(o, "A_1").GetComponentInChildren<Text>().text);
-		Key(KeyCode.J);
+		Press(KeyCode.J);
 		Host.Frames(3);
 		Assert.Equal("J", cInput.GetText("Tempo Left", 1));
 		Assert.Equal("J", Listed<Button>(o, "J_1").GetComponentInChildren<Text>().text);
@@ -447,7 +436,7 @@ public class MenuTests : EngineTest
 	{
 		string got = null;
 		InputConsole.OnConsoleInput.AddListener(s => got = s);
-		Key(KeyCode.BackQuote);
+		Press(KeyCode.BackQuote);
 		TypeLine("god");
 		Assert.Equal("god", got);
 		Assert.Contains("> god", ConsoleLog());
@@ -458,8 +447,8 @@ public class MenuTests : EngineTest
 	{
 		string got = null;
 		InputConsole.OnConsoleInput.AddListener(s => got = s);
-		Key(KeyCode.BackQuote);
-		Key(KeyCode.BackQuote);
+		Press(KeyCode.BackQuote);
+		Press(KeyCode.BackQuote);
 		TypeLine("god");
 		Assert.Null(got);
 		Assert.Equal("", ConsoleLog());

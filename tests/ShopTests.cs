@@ -5,6 +5,7 @@ using Brivetia.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Fixture;
 
 // Issue 9: the coin shop (browse, buy, preview) and the goats' equipment.
 public class ShopTests : EngineTest
@@ -57,7 +58,6 @@ public class ShopTests : EngineTest
 		return g;
 	}
 
-	static void Set(object o, string field, object value) { o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value); }
 	static T Get<T>(object o, string field) { return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o); }
 	T Shop<T>(string field) { return Get<T>(shop, field); }
 	static T[] Three<T>(System.Func<T> make) { return new[] { make(), make(), make() }; }
@@ -68,8 +68,7 @@ public class ShopTests : EngineTest
 		PlayerPrefs.SetInt("Score", score);
 		PlayerPrefsX.SetBool("Chubbs_eqp_4_bought", true);
 		new GameObject("Input").AddComponent<InputSetup>();
-		Camera cam = new GameObject("Main Camera").AddComponent<Camera>();
-		cam.tag = "MainCamera";
+		Camera cam = MainCamera();
 
 		GameObject root = new GameObject("Shop");
 		root.SetActive(false);
@@ -143,7 +142,6 @@ public class ShopTests : EngineTest
 
 	string[] Column(string field) { return Shop<Component[]>(field).Select(c => c is TextWrapper ? ((TextWrapper)c).text : ((TextMesh)c).text).ToArray(); }
 	bool[] BuyShown() { return Shop<SimpleButton[]>("itemBuyButtons").Select(b => b.gameObject.activeSelf).ToArray(); }
-	static bool Played(AudioClip clip) { return Object.FindObjectsOfType<AudioSource>().Any(s => s.clip == clip && s.isPlaying); }
 
 	[Fact]
 	public void Browse_ListsUnownedFirstInPagesAndFilters()

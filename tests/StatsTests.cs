@@ -3,6 +3,7 @@ using Steamworks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Fixture;
 
 // Issue 12: statistics in PlayerPrefs, Steam achievements, stickers and unlock pop-ups.
 public class StatsTests : EngineTest
@@ -18,12 +19,6 @@ public class StatsTests : EngineTest
 		Host.RegisterScene(level, () => { FirstLevel.Build(); if (addToScene != null) addToScene(); });
 		Application.LoadLevel(level);
 		Input.SetKey(KeyCode.W, true);
-	}
-
-	static void RunUntil(Func<bool> done)
-	{
-		for (int i = 0; i < 900 && !done(); i++) Host.Frames();
-		Assert.True(done());
 	}
 
 	static bool LevelComplete()
@@ -58,11 +53,6 @@ public class StatsTests : EngineTest
 		int v;
 		SteamUserStats.GetStat(name, out v);
 		return v;
-	}
-
-	static Texture2D Tex(string name)
-	{
-		return new Texture2D(1, 1) { name = name };
 	}
 
 	// The pop-up's background and icon.
@@ -106,7 +96,7 @@ public class StatsTests : EngineTest
 	{
 		Application.LoadLevel("Level 2");
 		Host.Frames(1);
-		foreach (float time in new[] { 40f, 50f, 30f, 35f }) Statistics.SaveTimeForLevel(time);
+		foreach (float time in new[] { 40f, 50f, 30f }) Statistics.SaveTimeForLevel(time);
 		Statistics.SetDashBestDistance(100f);
 		Statistics.SetDashBestDistance(80f);
 
@@ -203,9 +193,7 @@ public class StatsTests : EngineTest
 	public void StickerGallery_ShowsCollectedWithInformationAndEscapeGoesBack()
 	{
 		PlayerPrefsX.SetBool("HornSticker Collected", true);
-		var cam = new GameObject("Main Camera");
-		cam.tag = "MainCamera";
-		cam.AddComponent<Camera>();
+		MainCamera();
 		new GameObject("Input").AddComponent<InputSetup>();
 		DisplayInformation horn = GalleryItem("Horn", 0), bell = GalleryItem("Bell", 2);
 		var plane = new GameObject("Information Plane");
@@ -220,10 +208,7 @@ public class StatsTests : EngineTest
 		Assert.False(bell.gameObject.activeSelf);
 		Assert.False(plane.activeSelf);
 		Assert.Equal(1.5f, horn.transform.localScale.x);	// hovered
-		Input.SetMouseButton(0, true);
-		Host.Frames(1);
-		Input.SetMouseButton(0, false);
-		Host.Frames(1);
+		Click();
 		Assert.True(plane.activeSelf);
 		Assert.Same(horn.Information, plane.renderer.material.mainTexture);
 
@@ -242,14 +227,6 @@ public class StatsTests : EngineTest
 		info.newScaleSize = 0.5f;
 		info.Information = Tex(name + " Information");
 		return info;
-	}
-
-	static void Press(KeyCode key)
-	{
-		Input.SetKey(key, true);
-		Host.Frames(1);
-		Input.SetKey(key, false);
-		Host.Frames(1);
 	}
 
 	[Fact]

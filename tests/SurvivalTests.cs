@@ -1,44 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Fixture;
 
 // Survival ("Dash") mode: the endless track, the two-lane segments, the survival menu and the texture inventory.
 public class SurvivalTests : EngineTest
 {
-	// A scene object built inactive, given the values its scene holds, then woken.
-	internal static T Make<T>(string name, Action<T> set, Transform parent = null) where T : Component
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		go.transform.parent = parent;
-		T c = go.AddComponent<T>();
-		set(c);
-		go.SetActive(true);
-		return c;
-	}
-
-	// A serialized private field as the scene holds it.
-	internal static void Set(object o, string field, object value)
-	{
-		FieldInfo f = o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance);
-		f.SetValue(o, f.FieldType.IsEnum ? Enum.ToObject(f.FieldType, value) : value);
-	}
-
-	internal static GameObject Box(string name, Vector3 at, Vector3 size, bool trigger, Transform parent = null)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		go.transform.localPosition = at;
-		BoxCollider box = go.AddComponent<BoxCollider>();
-		box.size = size;
-		box.isTrigger = trigger;
-		return go;
-	}
-
 	// A goat as the track's triggers see it: tagged "Character", on its lane's layer (8: player 1, 9: player 2).
 	static GameObject Runner(Vector3 at, int layer = 8)
 	{
@@ -276,7 +246,7 @@ public class SurvivalTests : EngineTest
 		Assert.Equal(new Color(0.9098039f, 0.91764706f, 0.99215686f), RenderSettings.fogColor);
 		Assert.Same(Art["Art Assets/Environment/StartingPlatform/Starting Platform_Stone"], area.startingPlatforms[0].material.mainTexture);
 		Assert.False(menu.blocks.activeSelf);  // the wooden blocks are shown with wood only
-		Assert.Equal("Braying in the Barn", Brivetia.Managers.AudioManager.Instance.Playlist.Single().name);
+		Assert.True(Played((AudioClip)Art["Audio/BGM/Braying in the Barn"]));
 		Host.Frames();
 		Assert.Equal(new[] { "Tempo", "Chubbs" }, UnityEngine.Object.FindObjectsOfType<PlayerController>().Select(p => p.name));
 		Click(new Rect(380, 600, 60, 60));  // player 1's right arrow: with two goats unlocked, the players swap them
@@ -284,7 +254,7 @@ public class SurvivalTests : EngineTest
 		Poke chubbs = UnityEngine.Object.FindObjectsOfType<Poke>().Single(p => p.name == "Chubbs");
 		Assert.Same(poke, chubbs.sfxPoke);
 		chubbs.SendMessage("OnMouseDown");
-		Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.clip == poke && s.isPlaying);
+		Assert.True(Played(poke));
 
 		Click(new Rect(500, 700, 60, 60));  // the music's left arrow wraps to the last track
 		Assert.Equal((int)e_Music.Quick_Step, SurvivalSettings.GetMusic());

@@ -70,7 +70,7 @@ public static class PhotonNetwork
 	public static RoomInfo[] GetRoomList()
 	{
 		if (!insideLobby) return new RoomInfo[0];
-		return serverRooms.Where(r => r.version == gameVersion && r.open && r.visible).Select(r => r.LobbyInfo()).ToArray();
+		return serverRooms.Where(r => r.version == gameVersion && r.open).Select(r => r.LobbyInfo()).ToArray();
 	}
 
 	public static bool CreateRoom(string roomName)
@@ -149,16 +149,13 @@ public static class PhotonNetwork
 		return go;
 	}
 
-	// All and AllBuffered run here and go to the others; MasterClient runs here on the master client; Others and
-	// OthersBuffered only go to the others (there are no other clients in this process).
+	// All runs here and goes to the others; Others only goes to the others (there are no other clients in this process).
 	internal static void RPC(PhotonView view, string methodName, PhotonTargets target, bool encrypt, object[] parameters)
 	{
 		if (!connected) { Debug.LogError("Could not execute RPC " + methodName + ". Not connected. Either connect to Photon OR use offline mode!"); return; }
 		if (room == null) { Debug.LogWarning("Cannot send RPCs in Lobby! RPC dropped."); return; }
-		bool local = target == PhotonTargets.All || target == PhotonTargets.AllBuffered || (target == PhotonTargets.MasterClient && isMasterClient);
-		bool sent = !offline && !(target == PhotonTargets.MasterClient && isMasterClient);
-		if (sent && encrypt && !networkingPeer.encryptionEstablished) Debug.LogError("Can't send encrypted op. Encryption not available: call EstablishEncryption() first.");
-		if (local) view.Execute(methodName, parameters ?? new object[0]);
+		if (!offline && encrypt && !networkingPeer.encryptionEstablished) Debug.LogError("Can't send encrypted op. Encryption not available: call EstablishEncryption() first.");
+		if (target == PhotonTargets.All) view.Execute(methodName, parameters ?? new object[0]);
 	}
 
 	// Host side (tests): a second client joins this client's online room; OnPhotonPlayerConnected follows.

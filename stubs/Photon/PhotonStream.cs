@@ -26,6 +26,4 @@ public class PhotonStream
 		if (isWriting) { Debug.LogError("Error: you cannot read this stream that you are writing!"); return null; }
 		return data[next++];
 	}
-
-	public object[] ToArray() { return data.ToArray(); }
 }

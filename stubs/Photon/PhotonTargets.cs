@@ -2,8 +2,5 @@
 public enum PhotonTargets
 {
 	All,
-	Others,
-	MasterClient,
-	AllBuffered,
-	OthersBuffered
+	Others
 }

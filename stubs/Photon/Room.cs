@@ -44,7 +44,7 @@ public class Room : RoomInfo
 		var props = new Hashtable();
 		foreach (string key in propsListedInLobby)
 			if (customProperties.ContainsKey(key)) props[key] = customProperties[key];
-		var info = new RoomInfo(name, props, maxPlayers) { open = open, visible = visible };
+		var info = new RoomInfo(name, props, maxPlayers) { open = open };
 		info.players.AddRange(players);
 		return info;
 	}

@@ -6,7 +6,7 @@ public class RoomInfo
 {
 	public string name { get; private set; }
 	public Hashtable customProperties { get; private set; }
-	public bool open = true, visible = true;
+	public bool open = true;
 	internal int maxPlayers;
 	internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
 

@@ -1,9 +1,5 @@
 // Stand-in for Photon3Unity3D: ExitGames.Client.Photon.StatusCode (the game only names the type).
 namespace ExitGames.Client.Photon
 {
-	public enum StatusCode
-	{
-		Connect = 1024,
-		Disconnect = 1025
-	}
+	public enum StatusCode { }
 }

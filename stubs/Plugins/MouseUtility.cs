@@ -1,7 +1,7 @@
-// Stand-in for the game's MouseUtility (Win32 cursor calls): moves and clicks the engine stand-in's mouse. The "window"
-// is the Screen at the desktop's origin with no borders; Win32 y runs downward, Input.mousePosition's upward.
+// Stand-in for the game's MouseUtility (Win32 cursor calls): moves and clicks the engine stand-in's mouse.
 using UnityEngine;
 
+// The "window" is the Screen at the desktop's origin with no borders; Win32 y runs downward, Input.mousePosition's upward.
 public static class MouseUtility
 {
 	public static Vector2 GetPos()

@@ -1,15 +1,14 @@
-// Stand-in for the cInput 2 plug-in: named keys and axes read from the engine's Input, and rebinding (ChangeKey),
-// which the "cObject" component's Update carries out as the next key or Joy1 axis goes down.
+// Stand-in for the cInput 2 plug-in: named keys and axes read from the engine's Input, and rebinding (ChangeKey).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+// ChangeKey is carried out by the "cObject" component's Update as the next key or Joy1 axis goes down.
 public class cInput : MonoBehaviour
 {
 	class Axis
 	{
 		public string negative, positive;
-		public float gravity = 3f, sensitivity = 3f;  // kept as cInput keeps them; GetAxis answers the raw -1..1 value
 	}
 
 	static readonly List<string> actions = new List<string>();  // in the order they were set (GetText(index))
@@ -64,9 +63,10 @@ public class cInput : MonoBehaviour
 		axis.positive = positiveAction;
 	}
 
-	public static void SetAxisGravity(string axisName, float gravity) { Axis a = FindAxis(axisName); if (a != null) a.gravity = gravity; }
+	// GetAxis answers the raw -1..1 value: gravity and sensitivity change nothing here (an unknown axis is still reported).
+	public static void SetAxisGravity(string axisName, float gravity) { FindAxis(axisName); }
 
-	public static void SetAxisSensitivity(string axisName, float sensitivity) { Axis a = FindAxis(axisName); if (a != null) a.sensitivity = sensitivity; }
+	public static void SetAxisSensitivity(string axisName, float sensitivity) { FindAxis(axisName); }
 
 	public static float GetAxis(string axisName)
 	{

@@ -1,9 +1,9 @@
-// Stand-in for Steamworks.NET: SteamUserStats over a store of stats and achievements kept for the run. There is no
-// stat schema here: every name is a stat (its type fixed by its first SetStat) or an achievement, with no display attributes.
+// Stand-in for Steamworks.NET: SteamUserStats over a store of stats and achievements kept for the run.
 using System.Collections.Generic;
 
 namespace Steamworks
 {
+	// There is no stat schema here: every name is a stat (its type fixed by its first SetStat) or an achievement, with no display attributes.
 	public static class SteamUserStats
 	{
 		static readonly Dictionary<string, object> stats = new Dictionary<string, object>();

@@ -9,12 +9,8 @@ namespace UnityEngine
 		int _owner;	// instance id the states belong to: a clone gets fresh states for the same clips
 		AnimationClip _clip;
 
-		// The default clip; setting it adds it under its name when missing.
-		public AnimationClip clip
-		{
-			get { return _clip; }
-			set { _clip = value; if (value != null && this[value.name] == null) AddClip(value, value.name); }
-		}
+		// The default clip (the first one added).
+		public AnimationClip clip { get { return _clip; } }
 
 		public AnimationState this[string name] { get { return States.Find(s => s.name == name); } }
 

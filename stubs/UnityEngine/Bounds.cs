@@ -9,17 +9,11 @@ namespace UnityEngine
 
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
 
-		public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
-		public Vector3 min { get { return center - extents; } set { SetMinMax(value, max); } }
-		public Vector3 max { get { return center + extents; } set { SetMinMax(min, value); } }
+		public Vector3 size { get { return extents * 2f; } }
+		public Vector3 min { get { return center - extents; } }
+		public Vector3 max { get { return center + extents; } }
 
 		public void SetMinMax(Vector3 min, Vector3 max) { extents = (max - min) * 0.5f; center = min + extents; }
-
-		public bool Contains(Vector3 p)
-		{
-			Vector3 a = min, b = max;
-			return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z;
-		}
 
 		// Touching boxes intersect.
 		public bool Intersects(Bounds o)
@@ -29,9 +23,6 @@ namespace UnityEngine
 		}
 
 		public void Encapsulate(Vector3 p) { SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p)); }
-		public void Encapsulate(Bounds b) { Encapsulate(b.center - b.extents); Encapsulate(b.center + b.extents); }
-
-		public bool IntersectRay(Ray ray) { float d; return IntersectRay(ray, out d); }
 
 		// Slab test; distance is where the ray enters the box, negative when the ray starts inside.
 		public bool IntersectRay(Ray ray, out float distance)
@@ -52,7 +43,5 @@ namespace UnityEngine
 			t1 = Math.Min(t1, Math.Max(ta, tb));
 			return t0 <= t1;
 		}
-
-		public override string ToString() { return "Center: " + center + ", Extents: " + extents; }
 	}
 }

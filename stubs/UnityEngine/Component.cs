@@ -20,11 +20,11 @@ namespace UnityEngine
 		// Depth first through this object and its children, on active objects only.
 		public T GetComponentInChildren<T>()
 		{
-			T[] all = Collect<T>(false, true);
+			T[] all = Collect<T>(true);
 			return all.Length > 0 ? all[0] : default(T);
 		}
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return Collect<T>(includeInactive, false); }
+		public T[] GetComponentsInChildren<T>() { return Collect<T>(false); }
 
 		// This object and then its parents, on active objects only.
 		public T GetComponentInParent<T>()
@@ -38,7 +38,7 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		T[] Collect<T>(bool includeInactive, bool firstOnly)
+		T[] Collect<T>(bool firstOnly)
 		{
 			List<T> found = new List<T>();
 			Stack<Transform> todo = new Stack<Transform>();
@@ -46,7 +46,7 @@ namespace UnityEngine
 			while (todo.Count > 0 && !(firstOnly && found.Count > 0))
 			{
 				Transform t = todo.Pop();
-				if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
+				if (!t.gameObject.activeInHierarchy) continue;
 				foreach (Component c in t.gameObject.components) if (c is T) found.Add((T)(object)c);
 				for (int i = t.children.Count - 1; i >= 0; i--) todo.Push(t.children[i]);
 			}
@@ -54,7 +54,6 @@ namespace UnityEngine
 		}
 
 		public void SendMessage(string methodName, object value = null) { m_GameObject.SendMessage(methodName, value); }
-		public void BroadcastMessage(string methodName, object value = null) { m_GameObject.BroadcastMessage(methodName, value); }
 
 		// Unity 4 typed shortcuts.
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }

@@ -1,9 +1,8 @@
-// Stand-in for the Unity engine: ContactPoint, where and along which normal two colliders touch.
+// Stand-in for the Unity engine: ContactPoint, along which normal two colliders touch.
 namespace UnityEngine
 {
 	public struct ContactPoint
 	{
-		public Vector3 point { get; internal set; }
 		public Vector3 normal { get; internal set; }
 	}
 }

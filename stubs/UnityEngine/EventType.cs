@@ -4,11 +4,7 @@ namespace UnityEngine
 	public enum EventType
 	{
 		MouseDown = 0,
-		MouseUp = 1,
 		KeyDown = 4,
-		KeyUp = 5,
-		Repaint = 7,
-		Layout = 8,
-		Used = 12
+		Repaint = 7
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: ForceMode, how Rigidbody.AddForce applies a force.
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { VelocityChange = 2 }
 }

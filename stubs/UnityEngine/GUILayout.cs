@@ -3,8 +3,8 @@ namespace UnityEngine
 {
 	public class GUILayout
 	{
-		public static GUILayoutOption Width(float width) { return new GUILayoutOption("width", width); }
-		public static GUILayoutOption Height(float height) { return new GUILayoutOption("height", height); }
+		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
+		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
 
 		// Layout controls have no rect here: a queued MouseDown presses one by naming its text (or control name) in Event.controlName.
 		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Pressed(null, text); }

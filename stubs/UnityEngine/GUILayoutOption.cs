@@ -1,15 +1,8 @@
-// Stand-in for the Unity engine: GUILayoutOption, a size asked of GUILayout.
+// Stand-in for the Unity engine: GUILayoutOption, a size asked of GUILayout (nothing is laid out, so it is not kept).
 namespace UnityEngine
 {
 	public sealed class GUILayoutOption
 	{
-		internal readonly string type;
-		internal readonly float value;
-
-		internal GUILayoutOption(string type, float value)
-		{
-			this.type = type;
-			this.value = value;
-		}
+		internal GUILayoutOption() { }
 	}
 }

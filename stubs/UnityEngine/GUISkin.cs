@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public sealed class GUISkin : ScriptableObject
 	{
-		public GUIStyle label { get; set; } = new GUIStyle();
-		public GUIStyle textField { get; set; } = new GUIStyle();
+		public GUIStyle label { get; } = new GUIStyle();
+		public GUIStyle textField { get; } = new GUIStyle();
 	}
 }

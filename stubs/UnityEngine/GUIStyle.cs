@@ -14,7 +14,7 @@ namespace UnityEngine
 			richText = other.richText;
 		}
 
-		public GUIStyleState normal { get; set; } = new GUIStyleState();
+		public GUIStyleState normal { get; } = new GUIStyleState();
 		public bool richText { get; set; }
 
 		// Unity looks the name up in the current skin; this skin has no named styles, so a plain style answers.

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { Attach(new Transform()); }
 		public GameObject(string name, params Type[] components) : this(name) { foreach (Type t in components) AddComponent(t); }
 
@@ -60,8 +59,7 @@ namespace UnityEngine
 				return transform;
 			}
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (t != null && Get(t) == null) AddComponent(t);
+				if (Get(r.m_Type0) == null) AddComponent(r.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			if (c is MonoBehaviour) ((MonoBehaviour)c).Refresh();
@@ -103,7 +101,7 @@ namespace UnityEngine
 		public T GetComponent<T>() { return transform.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
 		public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
+		public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(); }
 
 		// Unity 4 typed shortcuts.
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
@@ -117,12 +115,6 @@ namespace UnityEngine
 			if (!activeInHierarchy || destroyed) return;
 			foreach (Component c in components.ToArray())
 				if (c is MonoBehaviour && !c.destroyed) Messages.Send(c, methodName, value);
-		}
-
-		public void BroadcastMessage(string methodName, object value = null)
-		{
-			SendMessage(methodName, value);
-			foreach (Transform child in transform.children.ToArray()) child.gameObject.BroadcastMessage(methodName, value);
 		}
 
 		// By name, or by a path of names ("a/b"; "/a/b" starts at a root), among the active scene objects.

@@ -45,7 +45,6 @@ namespace UnityEngine
 		public Color GetColor(string propertyName) { return GetColor(Shader.PropertyToID(propertyName)); }
 		public Color GetColor(int nameID) { Color c; return _colors.TryGetValue(nameID, out c) ? c : Color.white; }
 
-		public void SetFloat(string propertyName, float value) { SetFloat(Shader.PropertyToID(propertyName), value); }
 		public void SetFloat(int nameID, float value) { _floats[nameID] = value; }
 		public float GetFloat(int nameID) { float f; _floats.TryGetValue(nameID, out f); return f; }
 	}

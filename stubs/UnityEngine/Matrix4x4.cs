@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: the 4x4 transformation matrix (column vectors, as in Unity).
-using System;
-
 namespace UnityEngine
 {
 	public struct Matrix4x4
@@ -27,13 +25,6 @@ namespace UnityEngine
 				m33 = 1f };
 		}
 
-		public Vector3 MultiplyPoint(Vector3 v)
-		{
-			Vector3 p = MultiplyPoint3x4(v);
-			float w = m30 * v.x + m31 * v.y + m32 * v.z + m33;
-			return p / w;
-		}
-
 		public Vector3 MultiplyPoint3x4(Vector3 v) { return MultiplyVector(v) + new Vector3(m03, m13, m23); }
 
 		public Vector3 MultiplyVector(Vector3 v)
@@ -49,39 +40,6 @@ namespace UnityEngine
 					for (int k = 0; k < 4; k++)
 						c[i + j * 4] += a[i + k * 4] * b[k + j * 4];
 			return From(c);
-		}
-
-		// Gauss-Jordan with partial pivoting; a singular matrix gives the zero matrix, as in Unity.
-		public Matrix4x4 inverse
-		{
-			get
-			{
-				float[] src = A();
-				double[,] m = new double[4, 8];
-				for (int i = 0; i < 4; i++)
-				{
-					for (int j = 0; j < 4; j++) m[i, j] = src[i + j * 4];
-					m[i, i + 4] = 1.0;
-				}
-				for (int c = 0; c < 4; c++)
-				{
-					int p = c;
-					for (int i = c + 1; i < 4; i++) if (Math.Abs(m[i, c]) > Math.Abs(m[p, c])) p = i;
-					if (Math.Abs(m[p, c]) < 1e-12) return new Matrix4x4();
-					for (int j = 0; j < 8; j++) { double t = m[c, j]; m[c, j] = m[p, j]; m[p, j] = t; }
-					double d = m[c, c];
-					for (int j = 0; j < 8; j++) m[c, j] /= d;
-					for (int i = 0; i < 4; i++)
-					{
-						if (i == c) continue;
-						double f = m[i, c];
-						for (int j = 0; j < 8; j++) m[i, j] -= f * m[c, j];
-					}
-				}
-				float[] r = new float[16];
-				for (int i = 0; i < 4; i++) for (int j = 0; j < 4; j++) r[i + j * 4] = (float)m[i, j + 4];
-				return From(r);
-			}
 		}
 	}
 }

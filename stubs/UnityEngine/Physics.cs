@@ -14,12 +14,12 @@ namespace UnityEngine
 			return Cast(ray, 0f, out hitInfo, maxDistance, layerMask);
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
 		{
-			return Cast(new Ray(origin, direction), 0f, out hitInfo, maxDistance, layerMask);
+			return Cast(new Ray(origin, direction), 0f, out hitInfo, maxDistance, DefaultRaycastLayers);
 		}
 
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
 			return Cast(ray, radius, out hitInfo, maxDistance, layerMask);
 		}
@@ -45,17 +45,10 @@ namespace UnityEngine
 			b.extents = b.extents + Vector3.one * radius;
 			float d;
 			if (!b.IntersectRay(ray, out d) || d < 0f || d > maxDistance) return false;
-			Vector3 p = ray.GetPoint(d), q = p - b.center, e = b.extents;
-			float ax = Ratio(q.x, e.x), ay = Ratio(q.y, e.y), az = Ratio(q.z, e.z);
-			Vector3 n = ax >= ay && ax >= az ? new Vector3(Mathf.Sign(q.x), 0f, 0f) : ay >= az ? new Vector3(0f, Mathf.Sign(q.y), 0f) : new Vector3(0f, 0f, Mathf.Sign(q.z));
 			hit.collider = c;
 			hit.distance = d;
-			hit.normal = n;
-			hit.point = radius > 0f ? p - n * radius : p;
 			return true;
 		}
-
-		static float Ratio(float q, float e) { return e > 0f ? Mathf.Abs(q) / e : 0f; }
 
 		static List<Collider> Live()
 		{
@@ -101,14 +94,14 @@ namespace UnityEngine
 			Send(p.Item2, message, new Collision(p.Item1, Contact(p.Item2, p.Item1)));
 		}
 
-		// Along the axis of least penetration, pointing at the receiver; at the middle of the overlap.
+		// Along the axis of least penetration, pointing at the receiver.
 		static ContactPoint Contact(Collider receiver, Collider other)
 		{
 			Bounds a = receiver.bounds, b = other.bounds;
 			Vector3 lo = Vector3.Max(a.min, b.min), hi = Vector3.Min(a.max, b.max), o = hi - lo, d = a.center - b.center;
 			Vector3 n = o.x <= o.y && o.x <= o.z ? new Vector3(d.x >= 0f ? 1f : -1f, 0f, 0f)
 				: o.y <= o.z ? new Vector3(0f, d.y >= 0f ? 1f : -1f, 0f) : new Vector3(0f, 0f, d.z >= 0f ? 1f : -1f);
-			return new ContactPoint { point = (lo + hi) * 0.5f, normal = n };
+			return new ContactPoint { normal = n };
 		}
 
 		// To the collider's object and to its Rigidbody's object when that is another one; scripts get it enabled or not, as in Unity.

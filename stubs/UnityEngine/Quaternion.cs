@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: the Quaternion rotation type (Euler angles in Unity's Z-X-Y order).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -42,7 +41,6 @@ namespace UnityEngine
 				else { ay = Math.Atan2(-m20, m00); az = 0.0; }
 				return new Vector3(Wrap(ax), Wrap(ay), Wrap(az));
 			}
-			set { this = Euler(value); }
 		}
 
 		static float Wrap(double rad)
@@ -86,10 +84,5 @@ namespace UnityEngine
 
 		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
 		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
-		}
 	}
 }

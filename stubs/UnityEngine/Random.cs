@@ -1,13 +1,11 @@
-// Stand-in for the Unity engine: Random, a seedable pseudo-random source (hosts and tests set seed).
+// Stand-in for the Unity engine: Random, a seedable pseudo-random source (hosts and tests seed it with InitState).
 namespace UnityEngine
 {
 	public static class Random
 	{
 		static System.Random rng = new System.Random();
-		static int s;
 
-		public static int seed { get { return s; } set { InitState(value); } }
-		public static void InitState(int value) { s = value; rng = new System.Random(value); }
+		public static void InitState(int value) { rng = new System.Random(value); }
 
 		// 0..1 inclusive.
 		public static float value { get { return (float)(rng.Next(0, 16777217) / 16777216.0); } }

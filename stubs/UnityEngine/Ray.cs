@@ -8,10 +8,6 @@ namespace UnityEngine
 
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; m_Direction = direction.normalized; }
 
-		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-
-		public Vector3 GetPoint(float distance) { return origin + m_Direction * distance; }
-
-		public override string ToString() { return "Origin: " + origin + ", Dir: " + m_Direction; }
+		public Vector3 direction { get { return m_Direction; } }
 	}
 }

@@ -4,8 +4,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
-		public Vector3 normal;
 		public float distance;
 	}
 }

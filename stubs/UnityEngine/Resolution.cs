@@ -3,8 +3,6 @@ namespace UnityEngine
 {
 	public struct Resolution
 	{
-		public int width, height, refreshRate;
-
-		public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
+		public int width, height;
 	}
 }

@@ -15,7 +15,7 @@ namespace UnityEngine
 			{
 				int[] sizes = { 800, 600, 1024, 768, 1280, 720, 1366, 768, 1600, 900, 1920, 1080 };
 				Resolution[] all = new Resolution[sizes.Length / 2];
-				for (int i = 0; i < all.Length; i++) all[i] = new Resolution { width = sizes[2 * i], height = sizes[2 * i + 1], refreshRate = 60 };
+				for (int i = 0; i < all.Length; i++) all[i] = new Resolution { width = sizes[2 * i], height = sizes[2 * i + 1] };
 				return all;
 			}
 		}

@@ -634,7 +634,6 @@ namespace Brivetia.Managers
         /// </summary>
         public AudioClip[] Playlist
         {
-            get { return playlistMusic != null ? playlistMusic.clips : null; }
             set
             {
                 MusicDescriptor music = new MusicDescriptor
@@ -654,7 +653,6 @@ namespace Brivetia.Managers
         /// </summary>
         public bool LoopAll
         {
-            get { return _loopAll; }
             set
             {
                 _loopAll = value;

@@ -22,8 +22,6 @@ public class Kill_Platform : MonoBehaviour
 		if (goat.isRemotePlayer)
 			return;
 
-		Level_Manager.Instance.deadCharacter = goat.characterName;
-
 		// save deaths
 		Statistics.SaveLevelDeathCounter(Statistics.GetLevelDeathCounter() + 1);
 		Statistics.AddToTotalDeathCounter(1);

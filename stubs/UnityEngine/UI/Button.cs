@@ -9,7 +9,7 @@ namespace UnityEngine.UI
 		[Serializable]
 		public class ButtonClickedEvent : UnityEvent { }
 
-		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+		public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
 
 		// Host side (Unity calls its private Press on a click or submit): invokes onClick if the button is active and interactable.
 		public void Press()

@@ -11,17 +11,15 @@ namespace UnityEngine.UI
 
 		float _value;
 
-		public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-		public float minValue { get; set; }
-		public float maxValue { get; set; } = 1f;
+		public SliderEvent onValueChanged { get; } = new SliderEvent();
 
-		// Clamped to minValue..maxValue; a change calls onValueChanged.
+		// Clamped to 0..1 (Unity's default range); a change calls onValueChanged.
 		public float value
 		{
 			get { return _value; }
 			set
 			{
-				float v = Mathf.Clamp(value, minValue, maxValue);
+				float v = Mathf.Clamp01(value);
 				if (_value == v) return;
 				_value = v;
 				onValueChanged.Invoke(v);

@@ -6,8 +6,6 @@ namespace Brivetia.Animation
 	public enum EaseType
 	{
 		Linear,
-		OutQuad,
-		OutQuart,
 		OutExpo
 	}
 }

@@ -90,13 +90,7 @@ namespace Brivetia.Animation
 
 		private static Easing.FloatEaseDelegate GetEase(EaseType easing)
 		{
-			switch (easing)
-			{
-				case EaseType.OutQuad: return Easing.easeOutQuad;
-				case EaseType.OutQuart: return Easing.easeOutQuart;
-				case EaseType.OutExpo: return Easing.easeOutExpo;
-				default: return Easing.linearTween;
-			}
+			return easing == EaseType.OutExpo ? (Easing.FloatEaseDelegate)Easing.easeOutExpo : Easing.linearTween;
 		}
 	}
 }

@@ -10,7 +10,6 @@ public class Poke : MonoBehaviour
 
 	void OnMouseDown()
 	{
-		if (sfxPoke != null)
-			AudioManager.Instance.PlayAudioClip(sfxPoke);
+		AudioManager.Instance.PlayAudioClip(sfxPoke);
 	}
 }

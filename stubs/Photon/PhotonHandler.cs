@@ -1,9 +1,10 @@
-// Stand-in for Photon PUN: PhotonHandler, the hidden "PhotonMono" object whose Update delivers the server's queued answers.
+// Stand-in for Photon PUN: PhotonHandler, the hidden "PhotonMono" object whose Update delivers the server's queued answers and sends the views' state.
 using UnityEngine;
 
 internal class PhotonHandler : MonoBehaviour
 {
 	static PhotonHandler instance;
+	float nextSend;
 
 	internal static void Ensure()
 	{
@@ -19,5 +20,8 @@ internal class PhotonHandler : MonoBehaviour
 		// Only what was queued before this frame; an answer may pause the queue (isMessageQueueRunning = false) or disconnect.
 		for (int n = PhotonNetwork.incoming.Count; n > 0 && PhotonNetwork.incoming.Count > 0 && PhotonNetwork.isMessageQueueRunning; n--)
 			PhotonNetwork.incoming.Dequeue()();
+		if (!PhotonNetwork.isMessageQueueRunning || Time.realtimeSinceStartup < nextSend) return;
+		nextSend = Time.realtimeSinceStartup + 1f / PhotonNetwork.sendRateOnSerialize;
+		PhotonNetwork.RunViewUpdate();
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN: PhotonMessageInfo (the game only passes it on; the stand-in sends no serialization updates).
+// Stand-in for Photon PUN: PhotonMessageInfo (the game only takes it in OnPhotonSerializeView; the stand-in's holds nothing).
 public class PhotonMessageInfo
 {
 }

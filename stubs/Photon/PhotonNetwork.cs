@@ -13,9 +13,17 @@ using UnityEngine;
 // then: UI_Multiplay.ShowLobby and JoinRoom set their waiting state after the call. The queue waits while
 // isMessageQueueRunning is false. Offline mode answers CreateRoom at once, as PUN does (Level_Manager.Awake).
 // Callbacks go by name to every MonoBehaviour in the scene, with or without their one parameter, as PUN's SendMonoMessage.
+// The partner client is played from the host side (Simulate*): what it does reaches this client through the same queue.
+// What this client sends to the others (RPCs, its views' serialized state, sendRateOnSerialize times a second while
+// another player is in the room) is kept in `sent` for the host to read. OnDisconnectedFromPhoton comes only when the
+// connection is lost (SimulateConnectionLoss), not after this client's own Disconnect().
 public static class PhotonNetwork
 {
 	public const int MAX_VIEW_IDS = 1000;
+	public static int sendRateOnSerialize = 10;
+
+	// Host side: what this client sent to the others, in order: an RPC by name (rpc) or a view's serialized state (rpc null).
+	public static readonly List<(PhotonView view, string rpc, object[] data)> sent = new List<(PhotonView, string, object[])>();
 
 	public static NetworkingPeer networkingPeer { get; private set; }
 	public static bool isMessageQueueRunning = true;
@@ -140,22 +148,42 @@ public static class PhotonNetwork
 	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, int group)
 	{
 		if (!connected || room == null) { Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Client should be in a room."); return null; }
+		return Spawn(localId, prefabName, position, rotation);
+	}
+
+	// The copy of a networked prefab on this client, its views owned by the client that instantiated it.
+	static GameObject Spawn(int ownerId, string prefabName, Vector3 position, Quaternion rotation)
+	{
 		var prefab = Resources.Load(prefabName) as GameObject;
 		if (prefab == null) { Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Verify the Prefab is in a Resources folder (and not in a subfolder)"); return null; }
 		if (prefab.GetComponent<PhotonView>() == null) { Debug.LogError("Failed to Instantiate prefab:" + prefabName + ". Prefab must have a PhotonView component."); return null; }
 		var go = (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation);
 		foreach (PhotonView view in go.GetComponentsInChildren<PhotonView>())
-			view.viewID = localId * MAX_VIEW_IDS + ++lastViewSubId;
+			view.viewID = ownerId * MAX_VIEW_IDS + ++lastViewSubId;
 		return go;
 	}
 
-	// All runs here and goes to the others; Others only goes to the others (there are no other clients in this process).
+	// All runs here and goes to the others; Others only goes to the others (both kept in `sent` while online).
 	internal static void RPC(PhotonView view, string methodName, PhotonTargets target, bool encrypt, object[] parameters)
 	{
 		if (!connected) { Debug.LogError("Could not execute RPC " + methodName + ". Not connected. Either connect to Photon OR use offline mode!"); return; }
 		if (room == null) { Debug.LogWarning("Cannot send RPCs in Lobby! RPC dropped."); return; }
 		if (!offline && encrypt && !networkingPeer.encryptionEstablished) Debug.LogError("Can't send encrypted op. Encryption not available: call EstablishEncryption() first.");
 		if (target == PhotonTargets.All) view.Execute(methodName, parameters ?? new object[0]);
+		if (!offline) sent.Add((view, methodName, parameters ?? new object[0]));
+	}
+
+	// Each view of this client's (a scene view on the master client) writes its state; an empty write sends nothing.
+	internal static void RunViewUpdate()
+	{
+		if (offline || room == null || room.playerCount < 2) return;
+		foreach (PhotonView view in UnityEngine.Object.FindObjectsOfType<PhotonView>())
+		{
+			if (!view.isMine) continue;
+			var stream = new PhotonStream(true, null);
+			view.Serialize(stream);
+			if (stream.Count > 0) sent.Add((view, null, stream.ToArray()));
+		}
 	}
 
 	// Host side (tests): a second client joins this client's online room; OnPhotonPlayerConnected follows.
@@ -166,6 +194,42 @@ public static class PhotonNetwork
 		var player = new PhotonPlayer(++r.lastActorId, name, false);
 		Post(() => { r.players.Add(player); if (room == r) Send("OnPhotonPlayerConnected", player); });
 		return player;
+	}
+
+	// Host side (tests): the partner instantiates a prefab; this client gets its copy, the views owned by the partner.
+	public static void SimulateInstantiate(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation)
+	{
+		Post(() => Spawn(owner.ID, prefabName, position, rotation));
+	}
+
+	// Host side (tests): an RPC that the partner called arrives for this client's copy of the view.
+	public static void SimulateRPC(PhotonView view, string methodName, params object[] parameters)
+	{
+		Post(() => { if (view != null) view.Execute(methodName, parameters); else Debug.LogWarning("Received RPC \"" + methodName + "\" for a PhotonView that does not exist!"); });
+	}
+
+	// Host side (tests): the state that the owner of the view sent, read by this client's copy through OnPhotonSerializeView.
+	public static void SimulateSerialize(PhotonView view, params object[] data)
+	{
+		Post(() => { if (view != null) view.Serialize(new PhotonStream(false, data)); });
+	}
+
+	// Host side (tests): the partner leaves this client's room; the next in line becomes master; OnPhotonPlayerDisconnected follows.
+	public static void SimulatePlayerLeave(PhotonPlayer player)
+	{
+		Room r = room;
+		Post(() =>
+		{
+			r.players.Remove(player);
+			if (r.masterClientId == player.ID) r.masterClientId = r.players.Min(p => p.ID);
+			if (room == r) Send("OnPhotonPlayerDisconnected", player);
+		});
+	}
+
+	// Host side (tests): this client loses its connection to the server; OnDisconnectedFromPhoton follows.
+	public static void SimulateConnectionLoss()
+	{
+		Post(() => { Disconnect(); Send("OnDisconnectedFromPhoton"); });
 	}
 
 	// Host side (tests): a room that another client created and is waiting in (its properties are all listed for the lobby).
@@ -185,6 +249,7 @@ public static class PhotonNetwork
 		serverRooms.Clear();
 		gameVersion = null;
 		lastViewSubId = 0;
+		sent.Clear();
 		isMessageQueueRunning = true;
 		networkingPeer = new NetworkingPeer();
 	}

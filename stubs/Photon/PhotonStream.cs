@@ -15,6 +15,9 @@ public class PhotonStream
 		data = incomingData == null ? new List<object>() : new List<object>(incomingData);
 	}
 
+	internal int Count { get { return data.Count; } }
+	internal object[] ToArray() { return data.ToArray(); }
+
 	public void SendNext(object obj)
 	{
 		if (!isWriting) { Debug.LogError("Error: you cannot write/send to a stream that's being read!"); return; }

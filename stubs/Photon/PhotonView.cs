@@ -46,6 +46,16 @@ public class PhotonView : MonoBehaviour
 		else Debug.LogError("PhotonView with ID " + viewID + " has no method \"" + methodName + "\" that takes " + args.Length + " argument(s): " + types);
 	}
 
+	// As PUN's observed scripts: every script of the GameObject that has an OnPhotonSerializeView writes or reads the stream.
+	internal void Serialize(PhotonStream stream)
+	{
+		foreach (MonoBehaviour mb in GetComponentsInChildren<MonoBehaviour>())
+		{
+			MethodInfo m = mb.gameObject != gameObject ? null : mb.GetType().GetMethod("OnPhotonSerializeView", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+			if (m != null) PhotonNetwork.Call(m, mb, new object[] { stream, new PhotonMessageInfo() });
+		}
+	}
+
 	static bool Takes(ParameterInfo[] ps, object[] args)
 	{
 		if (ps.Length != args.Length) return false;

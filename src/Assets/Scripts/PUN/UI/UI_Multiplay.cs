@@ -209,7 +209,7 @@ public class UI_Multiplay : Photon.PunBehaviour
             string name = room.name;
 
             object levelObj = room.customProperties["level"] ?? 0;
-            object difficultyObj = 0; room.customProperties.TryGetValue("difficulty", out difficultyObj);
+            object difficultyObj = room.customProperties["difficulty"] ?? 0;
 
             if ((int) levelObj <= 0)
             {

@@ -537,6 +537,16 @@ public class Level_Manager : Photon.PunBehaviour {
 
     private bool _dontDisconnectOnDestroy = false;
 
+    public override void OnPhotonPlayerDisconnected(PhotonPlayer otherPlayer) {
+        multiplayGameState = MultiplayerGameState.PartnerDisconnected;
+        ChangeGameState(e_GameState.Disconnected);
+    }
+
+    public override void OnDisconnectedFromPhoton() {
+        multiplayGameState = MultiplayerGameState.Disconnected;
+        ChangeGameState(e_GameState.Disconnected);
+    }
+
     [RPC]
     private void ReloadLevel(int level, bool clearStats) {
         Debug.Log("Reload Level");

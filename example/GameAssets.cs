@@ -15,6 +15,7 @@ public static class GameAssets
 		foreach (e_Character c in Goats) Resources.Register("Prefabs/Characters/Goats/" + c, Goat(c));
 		foreach (string dust in new[] { "DustWood", "DustStone" })
 			Resources.Register("Prefabs/Effects/Dust/" + dust, new GameObject(dust).AddComponent<ParticleSystem>().gameObject);
+		Resources.Register("Prefabs/Effects/Angry", new GameObject("Angry"));
 		Resources.Register("Prefabs/Equipment/Hat", new GameObject("Hat"));
 		Resources.Register("Prefabs/Equipment/Boots", new GameObject("Boots"));
 		Resources.Register("Prefabs/Level Management/LoadingScreen", LoadingScreen());
@@ -46,6 +47,9 @@ public static class GameAssets
 		player.sfx_Jump = Sound(goat, "Jump");
 		player.sfx_Slide = Sound(goat, "Slide");
 		player.tfmDustPoint = Child(goat, "Dust Point").transform;
+		player.angryPoint = Child(goat, "Angry Point").transform;  // the effect shows 2.5 above it: over the head
+		player.angryDistance = 20;  // the other goat this far ahead (the anti-cheat wall stands 30 behind)
+		player.angryIdleTime = 5;  // seconds without moving, jumping or sliding
 		player.levelCompleteSpeech = new[] { "We made it!", "Baaa!" };
 		goat.AddComponent<PhotonView>();
 		goat.AddComponent<Multiplay_Player>();

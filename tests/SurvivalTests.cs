@@ -106,7 +106,7 @@ public class SurvivalTests : EngineTest
 	}
 
 	[Fact]
-	public void AreaSegment_EveryRowHasATileAndTrapsHaveALandingTile_ItemsAndPool()
+	public void AreaSegment_EveryRowHasATileAndTrapsHaveALandingTile_CoinsInEachColumnAndPool()
 	{
 		Scenery();
 		GameObject prefab = SegmentPrefab();
@@ -125,14 +125,16 @@ public class SurvivalTests : EngineTest
 						Assert.True(at(x, z + 2) == null || at(x, z + 2).Block_Type == Base_Block.e_Block_Type.NORMAL);
 					}
 			}
+			// ItemFactory: a run of coins in each column with a normal tile, starting on one, none over a hole
+			Vector3 origin = seg.transform.position + new Vector3(0, 0, 3);
+			for (int x = 0; x < 4; x++)
+			{
+				List<int> rows = seg.transform.Cast<Transform>().Where(t => t.name == "Coin(Clone)" && (int)((t.position.x - origin.x) / 6) == x).Select(t => (int)((t.position.z - origin.z) / 6)).ToList();
+				Assert.Equal(Enumerable.Range(0, 20).Any(z => seg.isNormalTile(x, z)), rows.Count > 0);
+				Assert.All(rows, z => Assert.True(seg.getTileIsActive(x, z) && at(x, z) != null));
+				Assert.True(rows.Count == 0 || at(x, rows.Min()).Block_Type == Base_Block.e_Block_Type.NORMAL);
+			}
 		}
-		// ItemFactory: two coins on the start tile and on each of the two tiles ahead that are there
-		AreaSegment last = UnityEngine.Object.FindObjectsOfType<AreaSegment>().Last();
-		bool[,] active = new bool[4, 20];
-		for (int x = 0; x < 4; x++) for (int z = 0; z < 20; z++) active[x, z] = last.getTileIsActive(x, z);
-		int col = Enumerable.Range(0, 4).First(x => active[x, 0]);
-		last.GetComponent<ItemFactory>().GenerateItems(last.ListOfTiles, last.ListOfTiles[col, 0], active);
-		Assert.Equal(2 * (1 + (active[col, 1] ? 1 : 0) + (active[col, 2] ? 1 : 0)), last.transform.Cast<Transform>().Count(t => t.name == "Coin(Clone)"));
 		// PoolManager: a pool of hidden normal tiles, handed out from its front; no trap tiles are pooled
 		PoolManager pool = Make<PoolManager>("Pool", p => p.tile_Prefab = prefab.GetComponent<AreaSegment>().Cube_prefab);
 		Assert.Equal(200, pool.tileList.Count(t => !t.activeSelf && t.GetComponent<Base_Block>()));
@@ -140,7 +142,7 @@ public class SurvivalTests : EngineTest
 		Assert.Null(pool.getTiles(Base_Block.e_Block_Type.JUMP_TRAP));
 	}
 
-	// Player 1's lane as the Dash scene holds it: its SegmentManager, eight pooled segments (Segment 1 first) of three
+	// Player 2's lane as the Dash scene holds it: its SegmentManager, eight pooled segments (Segment 1 first) of three
 	// tiles 6 apart, the middle one stone (where traps go), and the popper that summons the next batch.
 	static SegmentManager Lane()
 	{
@@ -148,8 +150,9 @@ public class SurvivalTests : EngineTest
 		foreach (string trap in new[] { "Jump", "Slide" })
 			Resources.Register("Prefabs/Blocks/Trap Blocks/" + trap, Tile(trap, Base_Block.e_Block_Type.JUMP_TRAP));
 		Host.MakingAssets = false;
-		return Make<SegmentManager>("Left", m =>
+		return Make<SegmentManager>("Right", m =>
 		{
+			m.IsRightSide = true;
 			m.SegmentsToRenderAtOnce = 3;
 			m.DelayBeforeSegmentIsRemoved = 1;
 			m.CoinPrefab = Coin;
@@ -172,12 +175,12 @@ public class SurvivalTests : EngineTest
 				m.SegmentGameObjects.Add(seg.gameObject);
 			}
 			m.TheSummoner = Box("Summoner", Vector3.zero, new Vector3(60, 10, 1), true, m.transform);
-			m.TheSummoner.AddComponent<SegmentPopper>();
+			m.TheSummoner.AddComponent<SegmentPopper>().IsRightSide = true;
 		});
 	}
 
 	[Fact]
-	public void Dash_PopperSummonsNextBatchAndLeftSegmentsReturnToPool()
+	public void Dash_PopperIgnoresTheOtherLanesGoatThenSummonsNextBatchAndLeftSegmentsReturnToPool()
 	{
 		Scenery();
 		PhotonNetwork.offlineMode = true;
@@ -192,7 +195,11 @@ public class SurvivalTests : EngineTest
 		Assert.All(shown.Skip(1), s => Assert.Equal(2, s.GetComponentsInChildren<Transform>().Count(t => t.name == "Coin(Clone)")));
 		Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<Base_Block>().Count(b => b.name == "Jump(Clone)"));  // on the stone tiles
 
-		GameObject goat = Runner(new Vector3(0, 0, 0));
+		GameObject stray = Runner(new Vector3(0, 0, 36));  // player 1 crossing player 2's popper: ignored
+		Host.Frames();
+		Assert.Equal(36, lane.TheSummoner.transform.position.z);
+		UnityEngine.Object.Destroy(stray);
+		GameObject goat = Runner(new Vector3(0, 0, 0), 9);
 		for (int z = 0; z <= 70; z += 2) { goat.transform.position = new Vector3(0, 0, z); Host.Frames(); }
 		Assert.Equal(90, lane.TheSummoner.transform.position.z);
 		Assert.Equal(106, lane.TrapSpawnRate);  // rates rise with each batch
@@ -200,6 +207,40 @@ public class SurvivalTests : EngineTest
 		Assert.True(first.activeSelf);
 		Assert.False(shown[1].activeSelf || shown[2].activeSelf);
 		Assert.Subset(new HashSet<GameObject>(lane.SegmentGameObjects), new HashSet<GameObject>(shown.Skip(1)));
+	}
+
+	[Fact]
+	public void Dash_GoatsRunningTogetherStayCalm_AGoatLeftIdleGetsAngry()
+	{
+		GameAssets.Register();
+		new GameObject("Input").AddComponent<InputSetup>();
+		LevelUI ui = new GameObject("UI").AddComponent<LevelUI>();
+		ui.uiInGame = new GameObject("In Game").AddComponent<UI_InGame>();
+		ui.uiInGame.enabled = false;
+		ui.uiInGame.txtDeaths = new GameObject("Deaths").AddComponent<Text>();
+		ui.uiInGame.uiLifes = new GameObject("Lifes").AddComponent<RectTransform>();
+		Level_Manager level = Make<Level_Manager>("Level", l => { l.IsSurvivalMode = true; l.Game_State = e_GameState.INGAME; });
+		Make<CharacterFactory>("Factory", f =>
+		{
+			f.leftStartPosition = new GameObject("Left Start").transform;
+			f.rightStartPosition = new GameObject("Right Start").transform;
+			f.rightStartPosition.position = new Vector3(6, 0, 0);
+			f.characterList_prefab = new[] { "Tempo", "Chubbs" }.Select(c => Resources.Load<GameObject>("Prefabs/Characters/Goats/" + c)).ToArray();
+		});
+		Host.Frames();
+		PlayerController tempo = level.GetPlayer(0), chubbs = level.GetPlayer(1);
+		Input.SetKey(KeyCode.W, true);
+		Input.SetKey(KeyCode.P, true);
+		Host.Frames(180);
+		Assert.True(chubbs.transform.position.z > chubbs.angryDistance);  // side by side, further than angryDistance
+		Assert.Equal(0, tempo.angryPoint.childCount + chubbs.angryPoint.childCount);
+		Input.SetKey(KeyCode.P, false);  // Chubbs stops; Tempo turns aside and keeps moving
+		Input.SetKey(KeyCode.W, false);
+		Input.SetKey(KeyCode.D, true);
+		RunUntil(() => chubbs.angryPoint.childCount == 1);
+		Assert.True(level.Timer > 3 + chubbs.angryIdleTime);  // idle since the run stopped at 3 s
+		Assert.Equal(0, tempo.angryPoint.childCount);
+		Assert.True(chubbs.angryPoint.GetChild(0).position.y > chubbs.collider.bounds.max.y);  // above its head
 	}
 
 	// A mouse-down on a menu button drawn at r in the menus' 1280x768 design space, which UI_Tools scales to the screen.

@@ -26,6 +26,15 @@ public class ItemFactory : MonoBehaviour {
 
     void generateCoinPattern(int column)
     {
+        bool[,] tileIsActive = new bool[4, 20];
+        for (int row = 0; row < 20; row++)
+            tileIsActive[column, row] = segmentInstance.getTileIsActive(column, row);
+        for (int row = 0; row < 20; row++)
+            if (segmentInstance.isNormalTile(column, row))
+            {
+                GenerateItems(segmentInstance.ListOfTiles, segmentInstance.ListOfTiles[column, row], tileIsActive);
+                return;
+            }
     }
 
     public void GenerateItems(GameObject[,] TileList, GameObject StartPositionObject, bool[,] Tile_IsActive)

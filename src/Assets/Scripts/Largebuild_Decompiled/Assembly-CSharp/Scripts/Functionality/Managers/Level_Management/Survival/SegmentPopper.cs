@@ -15,7 +15,6 @@ public class SegmentPopper : MonoBehaviour
   {
     if (col.tag != "Character" || this.IsUpdating)
       return;
-    this.IsUpdating = true;
     if (this.IsRightSide && col.gameObject.layer == 8)
     {
       Debug.LogWarning((object) "Ignoring incorrect character trigger:\nPlayer 1 went through Player 2's Segment Spawning Object.");
@@ -23,7 +22,10 @@ public class SegmentPopper : MonoBehaviour
     else
     {
       if (this.IsRightSide || col.gameObject.layer != 9)
+      {
+        this.IsUpdating = true;
         this.StartCoroutine(this.IsRightSide ? SegmentManager.RightInstance.SummonNextSection(this) : SegmentManager.LeftInstance.SummonNextSection(this));
+      }
       else
         Debug.LogWarning((object) "Ignoring incorrect character trigger:\nPlayer 2 went through Player 1's Segment Spawning Object. Transition ignored.");
     }

@@ -179,7 +179,7 @@ public class MenuButtonController : MonoBehaviour {
                     break;
 
                     case "HowToPlay":
-                    AboutButton btnhtp = go.GetComponent<AboutButton>();
+                    Button3D_Plane btnhtp = go.GetComponent<Button3D_Plane>();
                     btnhtp.ClickMouse();
                     break;
 

@@ -36,6 +36,9 @@ public class MenuTests : EngineTest
 
 	static void PointAt(Component c) { Input.mousePosition = Camera.main.WorldToScreenPoint(c.transform.position); Host.Frames(); }
 
+	// The vertical axis pushed for a frame (a menu selection step), then let go.
+	static void Select(int vertical) { Input.SetAxis("Vertical", vertical); Host.Frames(); Input.SetAxis("Vertical", 0); }
+
 	static void RunLoad(string level)
 	{
 		RunUntil(() => !LoadScreen.IsLoading && Application.loadedLevelName == level);
@@ -175,9 +178,7 @@ public class MenuTests : EngineTest
 
 		// the axes move the selection (up from none: the last item), Continue clicks it
 		Input.mousePosition = Vector3.zero;
-		Input.SetAxis("Vertical", 1);
-		Host.Frames();
-		Input.SetAxis("Vertical", 0);
+		Select(1);
 		Press(KeyCode.Space);
 		Assert.True(Host.Quit);
 	}
@@ -213,6 +214,41 @@ public class MenuTests : EngineTest
 		Press(KeyCode.Escape);
 		Assert.False(info.gameObject.activeSelf);
 		Assert.Equal(0, info.textureIndex);
+	}
+
+	[Fact]
+	public void HowToPlay3DButton_HoverGrowsAndGlows_ClickOrContinueOpensPagesOnPageOne_OptionsButtonOpensOptions()
+	{
+		MainCamera(-10);
+		GlobalOptions options = Options();
+		UI_MainMenuInformation info = HowToPlay();
+		Button3D_Plane howToPlay = Clickable<Button3D_Plane>("HowToPlay", Vector3.zero);
+		howToPlay.Hover = Tex();
+		howToPlay.newScaleSize = 0.2f;
+		howToPlay.PlaneInformation = info.gameObject;
+		howToPlay.TextureList = new[] { Tex(), Tex() };
+		Button3D_Plane optionsButton = Clickable<Button3D_Plane>("Options", new Vector3(0, 1, 0));
+		Navigation(howToPlay.gameObject, optionsButton.gameObject);
+
+		PointAt(howToPlay);
+		Assert.Equal(1.2f, howToPlay.transform.localScale.x, 3);
+		Assert.Same(howToPlay.Hover, Shown(howToPlay));
+		Click();
+		Assert.True(info.gameObject.activeSelf);
+		Assert.Same(howToPlay.TextureList[0], Shown(info.InformationPanel.transform));
+		Assert.False(options.Visible);
+		Press(KeyCode.Escape);
+
+		// from the keys: down from none selects the first item, up the last; Continue clicks it
+		Input.mousePosition = Vector3.zero;
+		Select(-1);
+		Press(KeyCode.Space);
+		Assert.True(info.gameObject.activeSelf);
+		Assert.Same(howToPlay.TextureList[0], Shown(info.InformationPanel.transform));
+		Press(KeyCode.Escape);
+		Select(1);
+		Press(KeyCode.Space);
+		Assert.True(options.Visible);
 	}
 
 	[Fact]

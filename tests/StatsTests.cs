@@ -26,7 +26,8 @@ public class StatsTests : EngineTest
 		return LevelUI.instance != null && LevelUI.instance.uiLevelComplete.gameObject.activeSelf;
 	}
 
-	// Steam signed in, the user's stats on the server as given; SteamFunctions (kept across loads) has received them.
+	// Steam signed in, the user's stats on the server as given; SteamFunctions on the main menu's SteamManager object
+	// (which keeps it across loads) has received them.
 	static void Steam(string stat = null, int value = 0)
 	{
 		SteamAPI.AppId = 480;
@@ -34,8 +35,7 @@ public class StatsTests : EngineTest
 		SteamUserStats.RequestCurrentStats();
 		SteamAPI.RunCallbacks();
 		if (stat != null) SteamUserStats.SetStat(stat, value);
-		var go = new GameObject("Steam");
-		UnityEngine.Object.DontDestroyOnLoad(go);
+		var go = new GameObject("SteamManager");
 		go.AddComponent<SteamManager>();
 		go.AddComponent<SteamFunctions>();
 		Host.Frames(3);

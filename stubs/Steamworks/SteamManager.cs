@@ -2,10 +2,20 @@
 using Steamworks;
 using UnityEngine;
 
-// While Initialized is true the component's Update runs SteamAPI.RunCallbacks, as the script does.
+// As the script: the first instance is kept (with its object) across level loads and a later one is destroyed with its object;
+// while Initialized is true its Update runs SteamAPI.RunCallbacks.
 public class SteamManager : MonoBehaviour
 {
+	static SteamManager s_instance;
+
 	public static bool Initialized { get; set; }
+
+	void Awake()
+	{
+		if (s_instance != null) { Destroy(gameObject); return; }
+		s_instance = this;
+		DontDestroyOnLoad(gameObject);
+	}
 
 	void Update()
 	{

@@ -112,6 +112,28 @@ public class BlockTests : EngineTest
 		Assert.Equal(jumpsBack, z.Zip(z.Skip(1), (a, b) => a - b).Max() > 1);
 	}
 
+	[Theory, InlineData(true), InlineData(false)]
+	public void Platform_Online_MasterSendsItsPositionAsItMoves_OtherClientFollowsWhatItReceives(bool master)
+	{
+		Online(master);
+		Block_Balloon balloon = Platform<Block_Balloon>(Vector3.zero, Activation.ActivateOnStart, MoveMode.OneTime, new Vector3(0, 0, 5), b => b.lerpSpeed = 10);
+		if (!master)
+		{
+			PhotonNetwork.SimulateSerialize(balloon.photonView, new Vector3(0, 0, 3), Quaternion.identity);
+			Host.Frames(200);
+			Near(new Vector3(0, 0, 3), balloon.transform.position);  // not its own route's end
+			Assert.Empty(PhotonNetwork.sent);
+			return;
+		}
+		Host.Frames(200);
+		float[] sent = PhotonNetwork.sent.Where(m => m.view == balloon.photonView && m.rpc == null).Select(m => ((Vector3)m.data[0]).z).ToArray();
+		Assert.True(sent.Length > 3);
+		Assert.True(sent.Zip(sent.Skip(1), (a, b) => b > a).All(x => x));
+		Assert.Equal(5, sent.Last(), 2);
+		Host.Frames(60);
+		Assert.Equal(sent.Length, PhotonNetwork.sent.Count);  // stopped: nothing changes, nothing is sent
+	}
+
 	[Fact]
 	public void Turtle_SwitchedOn_EmergesSwimsItsRouteAndDivesAtTheEnd()
 	{

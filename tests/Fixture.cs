@@ -78,6 +78,21 @@ static class Fixture
 
 	internal static void Press(KeyCode key) { Input.SetKey(key, true); Host.Frames(); Input.SetKey(key, false); Host.Frames(); }
 
+	// This client online in a two-player room with the partner, a client played through the Photon stand-in's host side:
+	// this client creates the room and is the master (the partner, who joined, is returned), or joins the partner's room.
+	internal static PhotonPlayer Online(bool master)
+	{
+		PhotonNetwork.ConnectUsingSettings(VersionUtility.current);
+		Host.Frames(2);
+		PhotonNetwork.networkingPeer.EstablishEncryption();
+		if (master) PhotonNetwork.CreateRoom("Goats", new RoomOptions { maxPlayers = 2 }, null);
+		else { PhotonNetwork.AddRemoteRoom("Goats", null, 2); PhotonNetwork.JoinRoom("Goats"); }
+		Host.Frames();
+		PhotonPlayer partner = master ? PhotonNetwork.SimulatePlayerJoin("Partner") : null;
+		Host.Frames();
+		return partner;
+	}
+
 	// A left click where the mouse is.
 	internal static void Click() { Input.SetMouseButton(0, true); Host.Frames(); Input.SetMouseButton(0, false); Host.Frames(); }
 }

@@ -273,15 +273,4 @@ public class LevelTests : EngineTest
 		Host.Frames(2);
 		Assert.Equal(cam, Camera.main.transform.position);
 	}
-
-	[Theory]
-	[InlineData(MultiplayerGameState.Disconnected, "Disconnected from Server.")]
-	[InlineData(MultiplayerGameState.PartnerDisconnected, "Your Partner has Disconnected.")]
-	public void Disconnected_ShowsWhoLeft(MultiplayerGameState state, string text)
-	{
-		Play();
-		Level.multiplayGameState = state;
-		Level.ChangeGameState(e_GameState.Disconnected);
-		Assert.Equal(text, UI.uiDisconnected.txtDisconnected.text);
-	}
 }

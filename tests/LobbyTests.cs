@@ -80,6 +80,7 @@ public class LobbyTests : EngineTest
 		Room bob = PhotonNetwork.AddRemoteRoom("Bob", Props(2, 0, 0), 2, v);
 		PhotonNetwork.AddRemoteRoom("Started", Props(3, 1, 1), 2, v);
 		PhotonNetwork.AddRemoteRoom("Carl", Props(3, 1, 0), 2, v);
+		PhotonNetwork.AddRemoteRoom("Dan", new Hashtable { { "level", 4 }, { "state", 0 } }, 2, v);	// no difficulty: Easy
 		PhotonNetwork.AddRemoteRoom("Invalid", new Hashtable { { "level", 4 } }, 2, v);
 		PhotonNetwork.AddRemoteRoom("NoLevel", new Hashtable { { "state", 0 } }, 2, v);
 		PhotonNetwork.AddRemoteRoom("Old", Props(1, 1, 0), 2, "0.9");
@@ -88,15 +89,15 @@ public class LobbyTests : EngineTest
 
 		Assert.True(ui.uiLobby.gameObject.activeInHierarchy);
 		Assert.False(ui.uiMsgBox.gameObject.activeSelf);
-		Assert.Equal(new[] { "Level 2 Bob Easy", "Level 3 Carl Hard" }, Listed().Select(Shown));
+		Assert.Equal(new[] { "Level 2 Bob Easy", "Level 3 Carl Hard", "Level 4 Dan Easy" }, Listed().Select(Shown));
 		Assert.Same(ui.uiLobby.panelButtons, Listed()[0].transform.parent);
 
 		// The next update reuses the buttons and hides those left over once Bob's game has started.
 		bob.SetCustomProperties(new Hashtable { { "state", 1 } });
 		PhotonNetwork.AddRemoteRoom("Zed", Props(5, 1, 1), 2);
 		Host.Frames(1);
-		Assert.Equal(new[] { "Level 3 Carl Hard" }, Listed().Select(Shown));
-		Assert.Equal(2, ui.uiLobby.roomButtons.Count);
+		Assert.Equal(new[] { "Level 3 Carl Hard", "Level 4 Dan Easy" }, Listed().Select(Shown));
+		Assert.Equal(3, ui.uiLobby.roomButtons.Count);
 
 		ui.Hide();
 		Assert.False(ui.isShowing);
@@ -139,7 +140,7 @@ public class LobbyTests : EngineTest
 	}
 
 	[Fact]
-	public void JoinRoom_ListedRoomJoinsThePartner()
+	public void JoinRoom_ListedRoomJoinsThePartner_WhoseStartGameLoadsTheLevel()
 	{
 		PhotonNetwork.AddRemoteRoom("Bob", Props(1, 1, 0), 2, VersionUtility.current);
 		ShowLobby();
@@ -152,6 +153,12 @@ public class LobbyTests : EngineTest
 		Assert.Equal("Bob", PhotonNetwork.room.name);
 		Assert.Equal(2, PhotonNetwork.room.playerCount);
 		Assert.Equal("Joined Room!", ui.uiMsgBox.lblMessage.text);
+
+		string loaded = null;
+		Host.RegisterScene("Level 1", () => loaded = Application.loadedLevelName);
+		PhotonNetwork.SimulateRPC(ui.photonView, "StartGame", "Level 1");
+		Host.Frames(1);
+		Assert.Equal("Level 1", loaded);
 	}
 
 	[Theory]
@@ -192,6 +199,7 @@ public class LobbyTests : EngineTest
 
 		Assert.Equal(1, PhotonNetwork.room.customProperties["state"]);
 		Assert.Equal("Level 3 Easy", loaded);
+		Assert.Contains(PhotonNetwork.sent, m => m.rpc == "StartGame" && (string)m.data[0] == "Level 3 Easy");  // to the partner too
 		Assert.Equal(0, Statistics.GetLevelDeathCounter());
 		Assert.False(PhotonNetwork.isMessageQueueRunning);
 		Host.Frames(1);

@@ -699,7 +699,6 @@ public class Level_Manager : Photon.PunBehaviour {
 
             if(!PlayerList[i].reachedEndPoint) {
                 victory = false;
-                break;
             }
         }
 

@@ -28,9 +28,8 @@ public class PhotonView : MonoBehaviour
 	internal void Execute(string methodName, object[] args)
 	{
 		int found = 0, called = 0;
-		foreach (MonoBehaviour mb in GetComponentsInChildren<MonoBehaviour>())
+		foreach (MonoBehaviour mb in Scripts())
 		{
-			if (mb.gameObject != gameObject) continue;
 			foreach (MethodInfo m in mb.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
 			{
 				if (m.Name != methodName || !m.IsDefined(typeof(UnityEngine.RPC), false)) continue;
@@ -49,11 +48,17 @@ public class PhotonView : MonoBehaviour
 	// As PUN's observed scripts: every script of the GameObject that has an OnPhotonSerializeView writes or reads the stream.
 	internal void Serialize(PhotonStream stream)
 	{
-		foreach (MonoBehaviour mb in GetComponentsInChildren<MonoBehaviour>())
+		foreach (MonoBehaviour mb in Scripts())
 		{
-			MethodInfo m = mb.gameObject != gameObject ? null : mb.GetType().GetMethod("OnPhotonSerializeView", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+			MethodInfo m = mb.GetType().GetMethod("OnPhotonSerializeView", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
 			if (m != null) PhotonNetwork.Call(m, mb, new object[] { stream, new PhotonMessageInfo() });
 		}
+	}
+
+	// The scripts of the view's own GameObject, not of its children.
+	MonoBehaviour[] Scripts()
+	{
+		return GetComponentsInChildren<MonoBehaviour>().Where(mb => mb.gameObject == gameObject).ToArray();
 	}
 
 	static bool Takes(ParameterInfo[] ps, object[] args)

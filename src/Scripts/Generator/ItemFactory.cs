@@ -26,13 +26,14 @@ public class ItemFactory : MonoBehaviour {
 
     void generateCoinPattern(int column)
     {
-        bool[,] tileIsActive = new bool[4, 20];
-        for (int row = 0; row < 20; row++)
+        GameObject[,] tiles = segmentInstance.ListOfTiles;
+        bool[,] tileIsActive = new bool[tiles.GetLength(0), tiles.GetLength(1)];
+        for (int row = 0; row < tiles.GetLength(1); row++)
             tileIsActive[column, row] = segmentInstance.getTileIsActive(column, row);
-        for (int row = 0; row < 20; row++)
+        for (int row = 0; row < tiles.GetLength(1); row++)
             if (segmentInstance.isNormalTile(column, row))
             {
-                GenerateItems(segmentInstance.ListOfTiles, segmentInstance.ListOfTiles[column, row], tileIsActive);
+                GenerateItems(tiles, tiles[column, row], tileIsActive);
                 return;
             }
     }

@@ -169,8 +169,9 @@ public static class PhotonNetwork
 		if (!connected) { Debug.LogError("Could not execute RPC " + methodName + ". Not connected. Either connect to Photon OR use offline mode!"); return; }
 		if (room == null) { Debug.LogWarning("Cannot send RPCs in Lobby! RPC dropped."); return; }
 		if (!offline && encrypt && !networkingPeer.encryptionEstablished) Debug.LogError("Can't send encrypted op. Encryption not available: call EstablishEncryption() first.");
-		if (target == PhotonTargets.All) view.Execute(methodName, parameters ?? new object[0]);
-		if (!offline) sent.Add((view, methodName, parameters ?? new object[0]));
+		object[] args = parameters ?? new object[0];
+		if (target == PhotonTargets.All) view.Execute(methodName, args);
+		if (!offline) sent.Add((view, methodName, args));
 	}
 
 	// Each view of this client's (a scene view on the master client) writes its state; an empty write sends nothing.

@@ -138,6 +138,48 @@ public class BrivetiaTests : EngineTest
 		Assert.Equal(0f, ring.material.color.a, 3);
 	}
 
+	[Fact]
+	public void TouchHelper_PlacedAgain_RemovesItselfAndKeepsTheLiveOne()
+	{
+		TouchHelper live = TouchHelper.instance;
+		new GameObject("TouchHelper").AddComponent<TouchHelper>();	// as in a scene loaded again
+		Host.Frames(1);
+
+		Assert.Same(live, TouchHelper.instance);
+		Assert.Equal(new[] { live }, Object.FindObjectsOfType<TouchHelper>());
+	}
+
+	[Fact]
+	public void TouchCancelled_ReleasesJoystickDragAndButton()
+	{
+		Transform top; Renderer ring;
+		Joystick stick = MakeJoystick(out top, out ring);
+		Step(T(2, TouchPhase.Began, 208, 216));
+		Step(T(2, TouchPhase.Moved, 208 + 108, 216 + 144));
+		Step(T(2, TouchPhase.Canceled, 208 + 108, 216 + 144));
+		Assert.Equal((0f, Vector3.zero), (stick.lastMagnitude, top.localPosition));
+		Step(T(5, TouchPhase.Began, 280, 288));	// a later touch takes the stick
+		AssertNear(new Vector3(-5f, -1f, 0), stick.transform.position);
+
+		List<string> events;
+		Transform card = MakeDraggable(true, out events);
+		Step(T(4, TouchPhase.Began, 640, 360));
+		Step(T(4, TouchPhase.Moved, 640 + 720, 360));	// a finger drag is kept inside the bounds too
+		AssertNear(new Vector3(1.5f, 0, 0), card.position);
+		Step(T(4, TouchPhase.Canceled, 640 + 720, 360));
+		Mouse(640 + 108, 360, true);	// a later mouse drag starts
+		Assert.Equal(new[] { "start", "end", "start" }, events);
+
+		SimpleButton button = Box("Button", new Vector3(5, 3, 0), Vector3.one, false).AddComponent<SimpleButton>();
+		int presses = 0, releases = 0;
+		button.OnPress += x => presses++;
+		button.OnRelease += x => releases++;
+		Step(T(6, TouchPhase.Began, 1000, 576));
+		Step(T(6, TouchPhase.Canceled, 1000, 576));
+		Step(T(7, TouchPhase.Began, 1000, 576));
+		Assert.Equal((2, 1), (presses, releases));
+	}
+
 	[Theory]
 	[InlineData(900, false)]	// outside the active area
 	[InlineData(208, true)]	// on a button

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: TouchPhase, where a touch is in its life.
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended }
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 }

@@ -67,6 +67,8 @@ namespace Brivetia.Inputs
             Gizmos.DrawWireSphere(transform.position, radius);
 
             // Active area boundary
+            if (cam == null)
+                return;
             Vector3 botLeft = cam.ScreenToWorldPoint(new Vector2(activeArea.xMin, activeArea.yMin));
             Vector3 botRight = cam.ScreenToWorldPoint(new Vector2(activeArea.xMax, activeArea.yMin));
             Vector3 topLeft = cam.ScreenToWorldPoint(new Vector2(activeArea.xMin, activeArea.yMax));
@@ -149,7 +151,7 @@ namespace Brivetia.Inputs
 
                     stickTop.localPosition = pos;
                 }
-                else if (touch.phase == TouchPhase.Ended)
+                else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
                 {
                     stickTop.localPosition = Vector3.zero;
                     lastFinger = -1;

@@ -139,6 +139,7 @@ namespace Brivetia.Inputs
                         break;
 
                     case TouchPhase.Ended:
+                    case TouchPhase.Canceled:
                         if (touchHistory.ContainsKey(info.fingerId))
                         {
                             GestureData prev = touchHistory[info.fingerId];
@@ -254,7 +255,8 @@ namespace Brivetia.Inputs
         public void RemoveMe()
         {
             destroying = true;
-            _instance = null;
+            if (_instance == this)
+                _instance = null;
 
             foreach (GestureRecogniser r in recognisers)
             {

@@ -141,7 +141,10 @@ namespace Brivetia.UI
 						//dragging!
 						Vector3 newPos = viewport.ScreenToWorldPoint(t.position) - _dragOffsetFromCenter;
 						transform.position = newPos.Z(transform.position.z);
-					} else if(t.phase == TouchPhase.Ended) {
+						
+						//fit this thing in the viewBounds
+						FitInBounds();
+					} else if(t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) {
 						//notify the end
 						if(OnDragEnd != null) OnDragEnd(this);
 						

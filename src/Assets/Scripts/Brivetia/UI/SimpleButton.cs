@@ -34,7 +34,7 @@ namespace Brivetia.UI
 					RaycastHit hit;
 					if (cam != null && collider != null && collider.Raycast(cam.ScreenPointToRay(t.position), out hit, float.MaxValue))
 						Press(t.fingerId);
-				} else if (t.phase == TouchPhase.Ended) {
+				} else if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) {
 					Release(t.fingerId);
 				}
 			}

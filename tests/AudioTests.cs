@@ -130,6 +130,25 @@ public class AudioTests : EngineTest
 		Assert.Equal((0.3f, 0.4f, 0.25f), (song.volume, steps.volume, Playing(click).volume));
 	}
 
+	[Fact]
+	public void Music_StopsByItsOwnNumberOnly_PathMusicGivesWayToPlaylist()
+	{
+		AudioManager am = AudioManager.Instance;
+		long bleat = am.PlayAudioClip(new AudioClip("Bleat", 0.1f));
+		Host.Frames(10);	// the effect is over: its channel is free for the music
+		Register("Audio/BGM/Quick Step", 100);
+		long music = am.PlayMusic(new MusicDescriptor { findByPath = true, clipsPath = new[] { "Audio/BGM/Quick Step" } });
+		am.StopAudio(bleat);
+		Assert.NotNull(Playing());
+		am.StopAudio(music);
+		Assert.Null(Playing());
+
+		am.PlayMusic(new MusicDescriptor { findByPath = true, clipsPath = new[] { "Audio/BGM/Quick Step" } });
+		AudioClip song = new AudioClip("Song", 100);
+		am.Playlist = new[] { song };
+		Assert.Same(song, Playing().clip);
+	}
+
 	[Theory]
 	[InlineData("Menu", true)]	// the same scene again: the music goes on
 	[InlineData("Level", false)]

@@ -32,7 +32,7 @@ namespace Brivetia.Managers
 
             MusicDescriptor other = obj as MusicDescriptor;
 
-            if (other.id != id)
+            if (other.id != id || other.findByPath != findByPath)
                 return false;
 
             if (findByPath)
@@ -491,6 +491,7 @@ namespace Brivetia.Managers
 
             musicDescriptor.currentIndex = musicDescriptor.initialIndex;
 
+            channel.referenceNo = currentReferenceNo;
             channel.localVolume = volume;
 
             if (musicDescriptor.findByPath)

@@ -86,6 +86,12 @@ namespace Brivetia.Pooling
 			ReturnToPool();
 		}
 
+		private void OnDestroy()
+		{
+			Managers.SceneManager.OnBeforeScreenChangeByIndex -= SceneManager_OnBeforeScreenChange;
+			Managers.SceneManager.OnBeforeScreenChangeByName -= SceneManager_OnBeforeScreenChange;
+		}
+
 		/// <summary>
 		/// Resets the poolable object.
 		/// </summary>
@@ -105,7 +111,7 @@ namespace Brivetia.Pooling
 			
 			Transform transformWithDefaultStuff = prefab.transform;
 			
-			for (int childCount = transform.childCount, i = 0; i < childCount; i++)
+			for (int childCount = Mathf.Min(transform.childCount, transformWithDefaultStuff.childCount), i = 0; i < childCount; i++)
 			{
 				Transform t = transform.GetChild(i);
 				Transform defaultTransform = transformWithDefaultStuff.GetChild(i);

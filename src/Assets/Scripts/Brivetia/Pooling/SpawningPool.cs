@@ -148,7 +148,7 @@ namespace Brivetia.Pooling
 			
 			//pre-spawn some in before they need it
 			Stack<PoolableObject> pool = GetPool(prefab);
-			if(additive) amount -= pool.Count;
+			if(!additive) amount -= pool.Count;
 			if(amount < 1) return;
 			for(int i = 0; i < amount; i++) {
 				PoolableObject obj = Instantiate(prefab) as PoolableObject;

@@ -69,8 +69,9 @@ public class MenuButtonController : MonoBehaviour {
             return;
         }
 
-        if (Instance) {
+        if (Instance && Instance != this) {
             Destroy(this);
+            return;
         }
         Instance = this;
         ResetCurrentSelection();

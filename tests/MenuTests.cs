@@ -162,8 +162,11 @@ public class MenuTests : EngineTest
 		HowToPlay();
 		Button3D_Plane optionsButton = Clickable<Button3D_Plane>("Options", new Vector3(0, 1, 0));
 		Quit_Button quit = Clickable<Quit_Button>("btnQuit", new Vector3(0, -1, 0));
-		Navigation(optionsButton.gameObject, quit.gameObject);
+		MenuButtonController nav = Navigation(optionsButton.gameObject, quit.gameObject);
+		new GameObject("Second Controller").AddComponent<MenuButtonController>();	// goes at once; the first stays, and Reinit keeps it
+		nav.Reinit();
 		Host.Frames();
+		Assert.True(nav != null && MenuButtonController.Instance == nav);
 
 		// nothing selected: the second player's stick (Chubbs Left, L) moves the pointer 20 px, Continue (Space) clicks it
 		Vector3 target = Camera.main.WorldToScreenPoint(optionsButton.transform.position);

@@ -316,13 +316,16 @@ public class ShopTests : EngineTest
 	}
 
 	[Fact]
-	public void Catalogue_ItemOwnedOnlyWhenBothStickersCollected()
+	public void Catalogue_ItemOwnedOnlyWhenAllItsStickersCollected()
 	{
 		Host.MakingAssets = true;
 		vest.unlockByCollectibles = new[] { new GameObject("Star"), new GameObject("Moon") };
+		boots.unlockByCollectibles = new[] { new GameObject("Horn") };
 		Host.MakingAssets = false;
 		PlayerPrefsX.SetBool("StarSticker Collected", true);
+		PlayerPrefsX.SetBool("HornSticker Collected", true);
 		Assert.False(ShopTransactions.IsOwned(vest));
+		Assert.True(ShopTransactions.IsOwned(boots));	// its one sticker
 		Assert.Empty(ItemManager.instance.GetCollectibleUnlockedItem("Star"));
 		PlayerPrefsX.SetBool("MoonSticker Collected", true);
 		Assert.True(ShopTransactions.IsOwned(vest));

@@ -208,6 +208,12 @@ public class StatsTests : EngineTest
 		Assert.False(bell.gameObject.activeSelf);
 		Assert.False(plane.activeSelf);
 		Assert.Equal(1.5f, horn.transform.localScale.x);	// hovered
+		Input.mousePosition = Vector3.zero;	// away: back to its size; over it again: hovered once more, not grown
+		Host.Frames(1);
+		Assert.Equal(1f, horn.transform.localScale.x);
+		Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+		Host.Frames(1);
+		Assert.Equal(1.5f, horn.transform.localScale.x);
 		Click();
 		Assert.True(plane.activeSelf);
 		Assert.Same(horn.Information, plane.renderer.material.mainTexture);

@@ -210,6 +210,17 @@ public class SurvivalTests : EngineTest
 	}
 
 	[Fact]
+	public void Dash_OnAClientInThePartnersRoom_NoTrapsOrCoinsOfItsOwn()
+	{
+		Scenery();
+		Online(false);	// the partner, the master client, places them for both
+		UnityEngine.Random.InitState(7);
+		Lane();
+		Host.Frames();
+		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name.EndsWith("(Clone)"));
+	}
+
+	[Fact]
 	public void Dash_GoatsRunningTogetherStayCalm_AGoatLeftIdleGetsAngry()
 	{
 		GameAssets.Register();

@@ -34,6 +34,7 @@ public class DisplayInformation : MonoBehaviour {
 
     void OnMouseExit()
     {
+        gameObject.transform.localScale = transform.localScale - new Vector3(newScaleSize, newScaleSize, newScaleSize);
         _isHover = false;
     }
 }

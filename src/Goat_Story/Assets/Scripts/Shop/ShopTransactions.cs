@@ -50,8 +50,7 @@ public class ShopTransactions : MonoBehaviour
 
 		if (item.unlockByCollectibles != null &&
 			item.unlockByCollectibles.Length > 0 &&
-			PlayerPrefsX.GetBool (item.unlockByCollectibles [0].name + "Sticker Collected") &&
-			PlayerPrefsX.GetBool (item.unlockByCollectibles [1].name + "Sticker Collected")) {
+			System.Array.TrueForAll (item.unlockByCollectibles, c => PlayerPrefsX.GetBool (c.name + "Sticker Collected"))) {
 			return true;
 		}
 		

@@ -69,7 +69,7 @@ public class SegmentSubManager : MonoBehaviour
           GameObject gameObject = PhotonNetwork.Instantiate("Prefabs/Collectables/Coin", block.transform.position + new Vector3(0.0f, (float) Random.Range(0, 9), 0.0f), Quaternion.identity, 0);
           gameObject.transform.parent = block.transform;
         }
-        if (block.OriginalMaterial == e_BlockMaterial.Stone && (double) Random.Range(0, 100) > 100.0 - (double) num2)
+        if (block.OriginalMaterial == e_BlockMaterial.Stone && PhotonNetwork.isMasterClient && (double) Random.Range(0, 100) > 100.0 - (double) num2)
         {
           bool flag1 = false;
           bool flag2 = false;

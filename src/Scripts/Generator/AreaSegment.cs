@@ -346,8 +346,10 @@ public class AreaSegment : MonoBehaviour {
 	 
 	void ClearBlock(Vector2 CubesIndex)
 	{
+		ListOfActiveTiles.Remove(ListOfTiles[(int)CubesIndex.x, (int)CubesIndex.y]);
 		Destroy(ListOfTiles[(int)CubesIndex.x, (int)CubesIndex.y]);
 		IsActive[(int)CubesIndex.x, (int)CubesIndex.y] = false;
+		isTrap[(int)CubesIndex.x, (int)CubesIndex.y] = false;
 	}
 
 	void AddBlock(float xPos, float zPos, Vector2 CubesIndex, GameObject Spawn_Prefab)

@@ -52,7 +52,7 @@ public class LevelGenerator : MonoBehaviour {
 
     public void DeleteAreaSegment()
     {
-        if (playerLocationIndex > 3)
+        if (playerLocationIndex > 3 && segmentList.Count > 0)
         {
             Destroy(segmentList[0]);
             segmentList.RemoveAt(0);

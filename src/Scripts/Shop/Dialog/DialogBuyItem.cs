@@ -53,6 +53,7 @@ public class DialogBuyItem : MonoBehaviour {
 
     public void Show(ShopItem info, string itemName) {
         Tweener.StopTween(disappearTween);
+        StopAllCoroutines();
 
         gameObject.SetActive(true);
         transform.localScale = Vector3.one;

@@ -28,7 +28,7 @@ public class ShopPreviewUI : MonoBehaviour
 		this.btnClose.OnPress += delegate(SimpleButton target) 
 		{ 
 			AudioManager.Instance.PlayAudioClip(_sfxClose);
-			this.Hide(); 
+			this.Hide(playSound: false); 
 		};
 
 		if (!this.isShowing) {

@@ -196,8 +196,8 @@ public class LoadScreen : MonoBehaviour
   {
     Object.Destroy((Object) this.chara);
     float duration = 0.3f;
-    this.background.canvasRenderer.SetColor(new Color(1f, 1f, 1f, 1f));
-    this.background.CrossFadeColor(new Color(1f, 1f, 1f, 0.0f), duration, false, true);
+    this.background.canvasRenderer.SetAlpha(1f);
+    this.background.CrossFadeAlpha(0.0f, duration, false);
     this.progressBar.CrossFadeAlpha(0.0f, duration, true);
     this.loadingText.CrossFadeAlpha(0.0f, duration, true);
     yield return (object) new WaitForSeconds(0.3f);

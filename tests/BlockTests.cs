@@ -99,6 +99,18 @@ public class BlockTests : EngineTest
 		Assert.Same(balloon.transform, goat.transform.parent);
 	}
 
+	[Fact]
+	public void Balloon_MovingSideways_PlaysItsOnRailMoveAndStop()
+	{
+		PhotonNetwork.offlineMode = true;
+		PhotonNetwork.CreateRoom("offline");
+		Animation anim = Platform<Block_Balloon>(Vector3.zero, Activation.ActivateOnStart, MoveMode.OneTime, new Vector3(-5, 0, 0)).GetComponentInChildren<Animation>();
+		Host.Frames(3);
+		Assert.True(anim["Move"].time > 0 && anim["MoveReverse"].time == 0);
+		RunUntil(() => anim["Stop"].time > 0 || anim["StopReverse"].time > 0);
+		Assert.Equal(0, anim["StopReverse"].time);
+	}
+
 	[Theory, InlineData(MoveMode.OneTime, false, false), InlineData(MoveMode.PingPong, true, false), InlineData(MoveMode.Repeat, true, true)]
 	public void Platform_AtRouteEnd_StopsComesBackOrStartsOver(MoveMode mode, bool comesBack, bool jumpsBack)
 	{

@@ -45,6 +45,8 @@ public class LevelTests : EngineTest
 	public void GoatControl_RunsTurnsSlidesJumpsSkidsAndDiesOnATrap()
 	{
 		PlayerController goat = Play();
+		Box("Tile", goat.transform.position + Vector3.down * 0.5f, new Vector3(20, 1, 20), false).AddComponent<ChangeDustParticle>();  // its dust unset
+		Host.Frames();
 		Hold(KeyCode.W, 30);
 		Assert.Equal(PlayerController.e_State.RUN, goat.PlayerState);
 		Assert.True(goat.transform.position.z > 1);

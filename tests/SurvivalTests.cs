@@ -209,9 +209,10 @@ public class SurvivalTests : EngineTest
 		Assert.Subset(new HashSet<GameObject>(lane.SegmentGameObjects), new HashSet<GameObject>(shown.Skip(1)));
 	}
 
-	[Fact]
-	public void Dash_GoatsRunningTogetherStayCalm_AGoatLeftIdleGetsAngry()
+	[Theory, InlineData(false), InlineData(true)]
+	public void Dash_GoatsRunningTogetherStayCalm_AGoatLeftIdleGetsAngry(bool startedInOnlineRoom)
 	{
+		if (startedInOnlineRoom) Online(true);  // the Dash is played offline, both goats on this client
 		GameAssets.Register();
 		new GameObject("Input").AddComponent<InputSetup>();
 		LevelUI ui = new GameObject("UI").AddComponent<LevelUI>();

@@ -422,7 +422,7 @@ public class PlayerController : MonoBehaviour
 		if (CheckPlayerState(e_State.DIE)) return;
 		if (slide)
 		{
-			_currentParticleDust.enableEmission = true;
+			SetParticleEmission(true);
 			PlayerState = e_State.SLIDE;
 		}
 
@@ -431,16 +431,16 @@ public class PlayerController : MonoBehaviour
 		//Otherwise we're walking
 		if( jump && _onGround ) {
 			PlayerState = e_State.JUMP;
-			_currentParticleDust.enableEmission = false;
+			SetParticleEmission(false);
 		}else if( !_onGround && PlayerState != e_State.JUMP ){
 			PlayerState = e_State.FALLING;
-			_currentParticleDust.enableEmission = false;
+			SetParticleEmission(false);
 		}else{
 			if (v != 0 || h != 0)
 			{
 				if (_onGround && !CheckPlayerState(e_State.SLIDE) && !CheckPlayerState(e_State.JUMP))
 				{
-					_currentParticleDust.enableEmission = true;
+					SetParticleEmission(true);
 					PlayerState = e_State.RUN;
 				}
 			}
@@ -449,7 +449,7 @@ public class PlayerController : MonoBehaviour
 				if (_onGround && !CheckPlayerState(e_State.SLIDE) && !CheckPlayerState(e_State.JUMP))
 				{
 					PlayerState = e_State.IDLE;
-					_currentParticleDust.enableEmission = false;
+					SetParticleEmission(false);
 				}
 			}
 		}

@@ -61,7 +61,7 @@ public class Block_Balloon : Block_Move
 		float angle = Mathf.Atan2(lastMoveVector.x, lastMoveVector.z) * Mathf.Rad2Deg;
 
 		// determine whether it's on or off rail
-		if (Mathf.DeltaAngle(angle, 180) < 25f)  // is off rail
+		if (Mathf.Abs(Mathf.DeltaAngle(angle, 180)) < 25f)  // is off rail
 		{
 			this._myAnimation.CrossFade(BalloonAnimationClipNames.stopReverse);
 		}
@@ -77,7 +77,7 @@ public class Block_Balloon : Block_Move
 	protected override IEnumerator PlayMoveAnimation (float angle)
 	{
 		// determine whether it's on or off rail
-		if (Mathf.DeltaAngle(angle, 180) < 25f)  // is off rail
+		if (Mathf.Abs(Mathf.DeltaAngle(angle, 180)) < 25f)  // is off rail
 		{
 			this._myAnimation.CrossFade(BalloonAnimationClipNames.moveOffReverse);
 		}

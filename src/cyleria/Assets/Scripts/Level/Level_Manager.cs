@@ -41,7 +41,7 @@ public class Level_Manager : Photon.PunBehaviour {
 
         _bestTime = PlayerPrefs.GetFloat( Application.loadedLevelName + "Time" );
 
-        if ( !PhotonNetwork.connected || !PhotonNetwork.inRoom ) {
+        if ( IsSurvivalMode || !PhotonNetwork.connected || !PhotonNetwork.inRoom ) {
             if ( PhotonNetwork.connected ) {
                 PhotonNetwork.Disconnect();
             }

@@ -15,7 +15,7 @@ public class UI_PauseScreen : MonoBehaviour {
     }
 
     public void Restart() {
-        if (sfxClick) {
+        if (sfxRestart) {
             AudioManager.Instance.PlayAudioClip(sfxRestart);
         }
 
@@ -35,7 +35,7 @@ public class UI_PauseScreen : MonoBehaviour {
     }
 
     public void ReturnToLevelSelect() {
-        if (sfxClick) {
+        if (sfxLevelSelect) {
             AudioManager.Instance.PlayAudioClip(sfxLevelSelect);
         }
 

@@ -104,7 +104,7 @@ public class CameraController : MonoBehaviour
                 return;
             }
 
-            if (Level_Manager.Instance.Game_State == e_GameState.INGAME)
+            if (Level_Manager.Instance != null && Level_Manager.Instance.Game_State == e_GameState.INGAME)
             {
                 // Calculate the midpoint between the two characters
                 Vector3 Mid = (Characters[0].transform.position
@@ -148,7 +148,7 @@ public class CameraController : MonoBehaviour
         }
         else if (CameraType == e_CameraType.SINGLE)
         {
-            if (Level_Manager.Instance.Game_State != e_GameState.INGAME) return;
+            if (Level_Manager.Instance == null || Level_Manager.Instance.Game_State != e_GameState.INGAME) return;
             
             if (Characters[0] == null)
             {

@@ -26,9 +26,10 @@ public class CreatePopUpOnTrigger : MonoBehaviour {
 			return;
 
 		//allow a delay into when the collider zones become 'triggered' by the player
-		float tempLastTrigger = -99999;
+		float tempLastTrigger;
 		e_Character characterName = player.characterName;
-		_lastTrigger.TryGetValue(characterName, out tempLastTrigger);
+		if(!_lastTrigger.TryGetValue(characterName, out tempLastTrigger))
+			tempLastTrigger = -99999;
 		if(delay > 0.0f && Time.time < tempLastTrigger + delay)
 			return;
 		

@@ -400,11 +400,11 @@ public class Level_Manager : Photon.PunBehaviour {
         } else if ( CheckGameState( e_GameState.PAUSE ) ) {
             Screen.showCursor = true;
 
+            if(!PhotonNetwork.offlineMode) { Timer += Time.deltaTime; }
+
             if ( !cInput.GetButtonDown( "Escape" ) ) {
                 return;
             }
-
-            if(!PhotonNetwork.offlineMode) { Timer += Time.deltaTime; }
 
             ChangeGameState( e_GameState.INGAME );
         } else if ( CheckGameState( e_GameState.TALKING ) ) {
@@ -728,7 +728,7 @@ public class Level_Manager : Photon.PunBehaviour {
         var camDiff = target - camStart;
 
         var camRotStart = Camera.main.transform.rotation.eulerAngles;
-        var camRotDiff = VICTORY_CAMERA_ROTATION - camRotStart;
+        var camRotDiff = new Vector3(Mathf.DeltaAngle(camRotStart.x, VICTORY_CAMERA_ROTATION.x), Mathf.DeltaAngle(camRotStart.y, VICTORY_CAMERA_ROTATION.y), Mathf.DeltaAngle(camRotStart.z, VICTORY_CAMERA_ROTATION.z));
 
         var startTime = Time.time;
         var finish = false;

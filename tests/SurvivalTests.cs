@@ -209,20 +209,10 @@ public class SurvivalTests : EngineTest
 		Assert.Subset(new HashSet<GameObject>(lane.SegmentGameObjects), new HashSet<GameObject>(shown.Skip(1)));
 	}
 
-	[Fact]
-	public void Dash_OnAClientInThePartnersRoom_NoTrapsOrCoinsOfItsOwn()
+	[Theory, InlineData(false), InlineData(true)]
+	public void Dash_GoatsRunningTogetherStayCalm_AGoatLeftIdleGetsAngry(bool startedInOnlineRoom)
 	{
-		Scenery();
-		Online(false);	// the partner, the master client, places them for both
-		UnityEngine.Random.InitState(7);
-		Lane();
-		Host.Frames();
-		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name.EndsWith("(Clone)"));
-	}
-
-	[Fact]
-	public void Dash_GoatsRunningTogetherStayCalm_AGoatLeftIdleGetsAngry()
-	{
+		if (startedInOnlineRoom) Online(true);  // the Dash is played offline, both goats on this client
 		GameAssets.Register();
 		new GameObject("Input").AddComponent<InputSetup>();
 		LevelUI ui = new GameObject("UI").AddComponent<LevelUI>();

@@ -47,7 +47,7 @@ public class UI_LevelCompleted : MonoBehaviour {
                 LoadScreen.Instance.LoadLevel("Epilogue", false);
             }
         } else {
-            Level_Manager.Instance.SetLevelCompleteChoice(true, 1);
+            Level_Manager.Instance.SetLevelCompleteChoice(true, (int)LevelCompleteChoice.NextLevel);
         }
     }
 
@@ -62,7 +62,7 @@ public class UI_LevelCompleted : MonoBehaviour {
             LoadScreen.Instance.LoadLevel("Level " + lv +
                 (difficulty == LevelDifficulty.Easy ? " Easy" : string.Empty), false);
         } else {
-            Level_Manager.Instance.SetLevelCompleteChoice(true, 2);
+            Level_Manager.Instance.SetLevelCompleteChoice(true, (int)LevelCompleteChoice.Retry);
         }
     }
 

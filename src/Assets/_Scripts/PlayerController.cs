@@ -517,7 +517,7 @@ public class PlayerController : MonoBehaviour
 	///	Reverts state back after slide finished
 	IEnumerator SlideReset()
 	{
-		yield return new WaitForSeconds(AnimationList[4].length - 0.1f);
+		yield return new WaitForSeconds(AnimationList[(int)e_State.SLIDE].length - 0.1f);
 		PlayerState = e_State.NONE;
 		rigidbody.velocity = new Vector3(0, rigidbody.velocity.y, 0);
 		isSliding = false;
@@ -529,8 +529,8 @@ public class PlayerController : MonoBehaviour
 	///	Reverts state back after jump finished
 	IEnumerator JumpReset()
 	{
-		yield return new WaitForSeconds(AnimationList[2].length / 2 - 0.1f);
-		yield return new WaitForSeconds(AnimationList[2].length / 2 - 0.1f);
+		yield return new WaitForSeconds(AnimationList[(int)e_State.JUMP].length / 2 - 0.1f);
+		yield return new WaitForSeconds(AnimationList[(int)e_State.JUMP].length / 2 - 0.1f);
 		PlayerState = e_State.NONE;
 	}
 	

@@ -47,8 +47,8 @@ public class Block_Switch : Photon.MonoBehaviour {
 	[RPC]
 	public void SteppedOnThis(int playerNo)
 	{
-		PlayerController x = Level_Manager.Instance.GetPlayer (playerNo);
-		this.charactersOnSwitch.Add (x);
+		PlayerController controller = Level_Manager.Instance.GetPlayer (playerNo);
+		this.charactersOnSwitch.Add (controller);
 
 		if (!this.pushed) {
 			this.pushed = true;

@@ -311,9 +311,9 @@ public class PlayerController : MonoBehaviour
 				return;
 			}
 
-			ContactPoint twp = col.contacts[0];
+			ContactPoint contact = col.contacts[0];
 			//Get the angle of the blocks relative to our Player
-			float angle = Vector3.Distance(twp.normal, transform.forward);
+			float angle = Vector3.Distance(contact.normal, transform.forward);
 			if( angle > 1.8f ){
 				if( _knocked )
 					return;
@@ -334,8 +334,8 @@ public class PlayerController : MonoBehaviour
 	//-----------------------------------------
 	void OnCollisionEnter(Collision col)
 	{
-		ContactPoint twp = col.contacts[0];
-		float angle = Vector3.Angle(twp.normal, Vector3.up);
+		ContactPoint contact = col.contacts[0];
+		float angle = Vector3.Angle(contact.normal, Vector3.up);
 		
 		//------Check for tile collision Angle
 		if (angle >= 45f)

@@ -617,15 +617,15 @@ public class Level_Manager : Photon.PunBehaviour {
                 int l = LevelSettingsBehaviour.instance.level;
                 LevelDifficulty d = LevelSettingsBehaviour.instance.difficulty;
 
-                string s2 = string.Empty;
+                string levelName = string.Empty;
 
                 if(l < 10) {
-                    s2 = "Level " + (l + 1) + (d == LevelDifficulty.Easy ? " Easy" : string.Empty);
+                    levelName = "Level " + (l + 1) + (d == LevelDifficulty.Easy ? " Easy" : string.Empty);
                 } else {
-                    s2 = "Epilogue";
+                    levelName = "Epilogue";
                 }
 
-                photonView.RpcSecure("ProceedToLevel", PhotonTargets.All, true, s2);
+                photonView.RpcSecure("ProceedToLevel", PhotonTargets.All, true, levelName);
             } else if(_levelCompleteChoiceLocal == LevelCompleteChoice.Retry) {
                 photonView.RpcSecure("ReloadLevel", PhotonTargets.All, true, Application.loadedLevel, true);
             }

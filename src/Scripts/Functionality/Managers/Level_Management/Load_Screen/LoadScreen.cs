@@ -22,11 +22,11 @@ public class LoadScreen : MonoBehaviour
   {
     get
     {
-      if ((Object) LoadScreen._instance == (Object) null)
+      if (LoadScreen._instance == null)
       {
         LoadScreen resource = Resources.Load<LoadScreen>("Prefabs/Level Management/LoadingScreen");
-        LoadScreen._instance = (LoadScreen) Object.Instantiate((Object) resource);
-        Object.DontDestroyOnLoad((Object) LoadScreen._instance.gameObject);
+        LoadScreen._instance = (LoadScreen) Object.Instantiate(resource);
+        Object.DontDestroyOnLoad(LoadScreen._instance.gameObject);
       }
       return LoadScreen._instance;
     }
@@ -38,7 +38,7 @@ public class LoadScreen : MonoBehaviour
   {
     get
     {
-      return (Object) LoadScreen._instance && LoadScreen._instance._isLoading;
+      return LoadScreen._instance && LoadScreen._instance._isLoading;
     }
   }
 
@@ -46,20 +46,20 @@ public class LoadScreen : MonoBehaviour
   {
     List<e_Character> unlockedCharacters = ShopTransactions.GetUnlockedCharacters();
     int index = Random.Range(0, unlockedCharacters.Count);
-    this.chara = Object.Instantiate((Object) Resources.Load<GameObject>("Prefabs/Characters/Goats/" + (object) unlockedCharacters[index])) as GameObject;
+    this.chara = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Characters/Goats/" + unlockedCharacters[index])) as GameObject;
     this.chara.transform.parent = this.transform;
     this.chara.transform.localPosition = new Vector3(0.0f, 0.25f, 3f);
     this.chara.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
     this.chara.transform.localRotation = Quaternion.Euler(new Vector3(0.0f, 220f, 0.0f));
-    this.chara.tag = (string) null;
+    this.chara.tag = null;
     GeneralUtilities.SetLayerRecursively(this.chara, this.gameObject.layer, true);
-    Object.Destroy((Object) this.chara.GetComponent<PlayerController>());
-    Object.Destroy((Object) this.chara.rigidbody);
-    Object.Destroy((Object) this.chara.GetComponentInChildren<CreateAntiCheats>());
-    Renderer[] componentsInChildren = this.chara.GetComponentsInChildren<Renderer>();
+    Object.Destroy(this.chara.GetComponent<PlayerController>());
+    Object.Destroy(this.chara.rigidbody);
+    Object.Destroy(this.chara.GetComponentInChildren<CreateAntiCheats>());
+    Renderer[] renderers = this.chara.GetComponentsInChildren<Renderer>();
     Shader shader = Shader.Find("Toon/Lighted Outline No Ambient");
-    for (int index1 = 0; index1 < componentsInChildren.Length; ++index1)
-      componentsInChildren[index1].material.shader = shader;
+    for (int i = 0; i < renderers.Length; ++i)
+      renderers[i].material.shader = shader;
   }
 
   private void Awake()
@@ -75,11 +75,11 @@ public class LoadScreen : MonoBehaviour
     while (true)
     {
       lt.text = "Loading.";
-      yield return (object) new WaitForSeconds(0.8f);
+      yield return new WaitForSeconds(0.8f);
       lt.text = "Loading..";
-      yield return (object) new WaitForSeconds(0.8f);
+      yield return new WaitForSeconds(0.8f);
       lt.text = "Loading...";
-      yield return (object) new WaitForSeconds(0.8f);
+      yield return new WaitForSeconds(0.8f);
     }
   }
 
@@ -90,76 +90,74 @@ public class LoadScreen : MonoBehaviour
     this._isLoading = true;
     this.LevelToLoad = level;
     this.StartCoroutine(this.ShowLoadingScreen(fadingBlack));
-    if (!((Object) SteamFunctions.Instance != (Object) null))
+    if (SteamFunctions.Instance == null)
       return;
     SteamFunctions.Instance.StoreStats();
   }
 
   private IEnumerator ShowLoadingScreen(bool fadingBlack)
   {
-    LoadScreen loadScreen = this;
-    loadScreen.MaskLights();
-    loadScreen.DisableObjects();
+    this.MaskLights();
+    this.DisableObjects();
     LoadScreen.IsBusy = true;
-    loadScreen.progressBar.transform.localScale = GeneralUtilities.Multiply(loadScreen.progressBar.transform.localScale, new Vector3(0.0f, 1f, 1f));
-    if ((Object) MenuButtonController.Instance != (Object) null)
-      ((Behaviour) MenuButtonController.Instance).enabled = false;
+    this.progressBar.transform.localScale = GeneralUtilities.Multiply(this.progressBar.transform.localScale, new Vector3(0.0f, 1f, 1f));
+    if (MenuButtonController.Instance != null)
+      MenuButtonController.Instance.enabled = false;
     if (!fadingBlack)
-      yield return (object) loadScreen.StartCoroutine(loadScreen.FadeIn());
+      yield return this.StartCoroutine(this.FadeIn());
     else
-      yield return (object) loadScreen.StartCoroutine(loadScreen.FadeToBlack());
-    loadScreen.progressBar.transform.localScale = new Vector3(0.0f, loadScreen.progressBar.transform.localScale.y, loadScreen.progressBar.transform.localScale.z);
-    yield return (object) new WaitForSeconds(0.3f);
-    AsyncOperation async = Application.LoadLevelAsync(loadScreen.LevelToLoad);
+      yield return this.StartCoroutine(this.FadeToBlack());
+    this.progressBar.transform.localScale = new Vector3(0.0f, this.progressBar.transform.localScale.y, this.progressBar.transform.localScale.z);
+    yield return new WaitForSeconds(0.3f);
+    AsyncOperation async = Application.LoadLevelAsync(this.LevelToLoad);
     while (!async.isDone)
     {
-      loadScreen.progressBar.transform.localScale = new Vector3(async.progress, loadScreen.progressBar.transform.localScale.y, loadScreen.progressBar.transform.localScale.z);
-      yield return (object) null;
+      this.progressBar.transform.localScale = new Vector3(async.progress, this.progressBar.transform.localScale.y, this.progressBar.transform.localScale.z);
+      yield return null;
     }
-    loadScreen.MaskLights();
-    loadScreen.EnableObjects();
-    yield return (object) loadScreen.StartCoroutine(loadScreen.FadeOut());
+    this.MaskLights();
+    this.EnableObjects();
+    yield return this.StartCoroutine(this.FadeOut());
     LoadScreen.IsBusy = false;
-    loadScreen._isLoading = false;
+    this._isLoading = false;
   }
 
   private void EnableObjects()
   {
-    LoadScreenInfo[] objectsOfType = Object.FindObjectsOfType<LoadScreenInfo>();
-    for (int index1 = 0; index1 < objectsOfType.Length; ++index1)
+    LoadScreenInfo[] infos = Object.FindObjectsOfType<LoadScreenInfo>();
+    for (int i = 0; i < infos.Length; ++i)
     {
-      if (objectsOfType[index1].objsToEnable != null)
+      if (infos[i].objsToEnable != null)
       {
-        for (int index2 = 0; index2 < objectsOfType[index1].objsToEnable.Length; ++index2)
-          objectsOfType[index1].objsToEnable[index2].gameObject.SetActive(true);
+        for (int j = 0; j < infos[i].objsToEnable.Length; ++j)
+          infos[i].objsToEnable[j].gameObject.SetActive(true);
       }
     }
   }
 
   private void DisableObjects()
   {
-    LoadScreenInfo[] objectsOfType = Object.FindObjectsOfType<LoadScreenInfo>();
-    for (int index1 = 0; index1 < objectsOfType.Length; ++index1)
+    LoadScreenInfo[] infos = Object.FindObjectsOfType<LoadScreenInfo>();
+    for (int i = 0; i < infos.Length; ++i)
     {
-      for (int index2 = 0; index2 < objectsOfType[index1].objsToDisable.Length; ++index2)
-        objectsOfType[index1].objsToDisable[index2].gameObject.SetActive(false);
+      for (int j = 0; j < infos[i].objsToDisable.Length; ++j)
+        infos[i].objsToDisable[j].gameObject.SetActive(false);
     }
   }
 
   private IEnumerator FadeToBlack()
   {
-    LoadScreen loadScreen = this;
     float lerpTime = 0.0f;
-    ((Component) loadScreen.background).gameObject.SetActive(true);
+    this.background.gameObject.SetActive(true);
     while (true)
     {
-      loadScreen.background.canvasRenderer.SetColor(Color.Lerp(Color.clear, Color.black, lerpTime));
-      yield return (object) null;
+      this.background.canvasRenderer.SetColor(Color.Lerp(Color.clear, Color.black, lerpTime));
+      yield return null;
       if ((double) lerpTime < 1.0)
         lerpTime += Time.deltaTime / 0.5f;
-      if ((double) loadScreen.background.canvasRenderer.GetColor().a > 0.980000019073486)
+      if ((double) this.background.canvasRenderer.GetColor().a > 0.980000019073486)
       {
-        loadScreen.background.canvasRenderer.SetColor(Color.black);
+        this.background.canvasRenderer.SetColor(Color.black);
         break;
       }
     }
@@ -167,41 +165,40 @@ public class LoadScreen : MonoBehaviour
 
   private IEnumerator FadeIn()
   {
-    LoadScreen loadScreen = this;
     LoadScreen.IsBusy = true;
-    ((Component) loadScreen.background).gameObject.SetActive(true);
+    this.background.gameObject.SetActive(true);
     float duration = 0.3f;
-    loadScreen.background.canvasRenderer.SetColor(new Color(1f, 1f, 1f, 0.0f));
-    loadScreen.background.CrossFadeColor(Color.white, duration, false, true);
-    yield return (object) new WaitForSeconds(0.3f);
-    loadScreen.progressBar.canvasRenderer.SetAlpha(1f);
-    loadScreen.loadingText.canvasRenderer.SetAlpha(1f);
-    loadScreen.progressBar.gameObject.SetActive(true);
-    loadScreen.loadingText.gameObject.SetActive(true);
-    loadScreen.LoadRandomCharacter();
+    this.background.canvasRenderer.SetColor(new Color(1f, 1f, 1f, 0.0f));
+    this.background.CrossFadeColor(Color.white, duration, false, true);
+    yield return new WaitForSeconds(0.3f);
+    this.progressBar.canvasRenderer.SetAlpha(1f);
+    this.loadingText.canvasRenderer.SetAlpha(1f);
+    this.progressBar.gameObject.SetActive(true);
+    this.loadingText.gameObject.SetActive(true);
+    this.LoadRandomCharacter();
   }
 
   private void MaskLights()
   {
-    Light[] objectsOfType = Object.FindObjectsOfType<Light>();
-    int num = 65536;
-    for (int index = 0; index < objectsOfType.Length; ++index)
+    Light[] lights = Object.FindObjectsOfType<Light>();
+    int layerMask = 65536;
+    for (int index = 0; index < lights.Length; ++index)
     {
-      if ((Object) objectsOfType[index].transform.parent != (Object) this.transform)
-        objectsOfType[index].cullingMask &= ~num;
+      if (lights[index].transform.parent != this.transform)
+        lights[index].cullingMask &= ~layerMask;
     }
   }
 
   private IEnumerator FadeOut()
   {
-    Object.Destroy((Object) this.chara);
+    Object.Destroy(this.chara);
     float duration = 0.3f;
     this.background.canvasRenderer.SetAlpha(1f);
     this.background.CrossFadeAlpha(0.0f, duration, false);
     this.progressBar.CrossFadeAlpha(0.0f, duration, true);
     this.loadingText.CrossFadeAlpha(0.0f, duration, true);
-    yield return (object) new WaitForSeconds(0.3f);
-    ((Component) this.background).gameObject.SetActive(false);
+    yield return new WaitForSeconds(0.3f);
+    this.background.gameObject.SetActive(false);
     LoadScreen.IsBusy = false;
   }
 }

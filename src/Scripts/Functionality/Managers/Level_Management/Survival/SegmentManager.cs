@@ -44,16 +44,16 @@ public class SegmentManager : MonoBehaviour
   {
     if (this.SegmentGameObjects.Count == 0)
     {
-      Debug.LogError((object) "Segment Array is empty.");
+      Debug.LogError("Segment Array is empty.");
     }
     else
     {
       this._activeSegmentList.Add(this.SegmentGameObjects[0]);
       for (int index = 0; index < this.SegmentsToRenderAtOnce - 1; ++index)
       {
-        int index1 = Random.Range(2, this.SegmentGameObjects.Count);
-        this._activeSegmentList.Add(this.SegmentGameObjects[index1]);
-        this.SegmentGameObjects.Remove(this.SegmentGameObjects[index1]);
+        int randomIndex = Random.Range(2, this.SegmentGameObjects.Count);
+        this._activeSegmentList.Add(this.SegmentGameObjects[randomIndex]);
+        this.SegmentGameObjects.Remove(this.SegmentGameObjects[randomIndex]);
       }
       this._activeSegmentList[0].SetActive(true);
       for (int index = 1; index < this._activeSegmentList.Count; ++index)
@@ -73,7 +73,7 @@ public class SegmentManager : MonoBehaviour
     this._activeSegmentList.Clear();
     for (int i = 0; i < this.SegmentsToRenderAtOnce; ++i)
     {
-      yield return (object) null;
+      yield return null;
       int index = Random.Range(1, this.SegmentGameObjects.Count);
       this._activeSegmentList.Add(this.SegmentGameObjects[index]);
       this.SegmentGameObjects.Remove(this.SegmentGameObjects[index]);
@@ -83,7 +83,7 @@ public class SegmentManager : MonoBehaviour
     this._activeSegmentList[0].GetComponent<SegmentSubManager>().RefreshWithPrefabs(this._segmentIncrement);
     for (int j = 1; j < this._activeSegmentList.Count; ++j)
     {
-      yield return (object) null;
+      yield return null;
       this._activeSegmentList[j].SetActive(true);
       this.PlaceSegment(this._activeSegmentList[j - 1], this._activeSegmentList[j]);
       this._activeSegmentList[j].GetComponent<SegmentSubManager>().RefreshWithPrefabs(this._segmentIncrement);
@@ -110,9 +110,9 @@ public class SegmentManager : MonoBehaviour
 
   private void PlaceSegment(GameObject firstSegment, GameObject nextSegment)
   {
-    SegmentSubManager component = firstSegment.GetComponent<SegmentSubManager>();
-    nextSegment.transform.localPosition = new Vector3(0.0f, 0.0f, component.LastTilePosition.localPosition.z + 6f + (float) this._tileDistance);
-    this._tileDistance += (int) component.LastTilePosition.transform.localPosition.z;
+    SegmentSubManager firstSubManager = firstSegment.GetComponent<SegmentSubManager>();
+    nextSegment.transform.localPosition = new Vector3(0.0f, 0.0f, firstSubManager.LastTilePosition.localPosition.z + 6f + (float) this._tileDistance);
+    this._tileDistance += (int) firstSubManager.LastTilePosition.transform.localPosition.z;
     this._tileDistance += 6;
     this._lastSegmentAdded = nextSegment;
   }
@@ -126,21 +126,21 @@ public class SegmentManager : MonoBehaviour
 
   private IEnumerator RemoveSegmentSoon(string segmentName)
   {
-    yield return (object) new WaitForSeconds((float) this.DelayBeforeSegmentIsRemoved);
-    GameObject seg = (GameObject) null;
+    yield return new WaitForSeconds((float) this.DelayBeforeSegmentIsRemoved);
+    GameObject seg = null;
     List<GameObject> prevSegList = this._previouslyActiveSegmentList;
     for (int i = 0; i < prevSegList.Count; ++i)
     {
-      yield return (object) null;
+      yield return null;
       if (prevSegList[i].name == segmentName)
       {
         seg = prevSegList[i];
         break;
       }
     }
-    if ((Object) seg == (Object) null)
+    if (seg == null)
     {
-      Debug.LogWarning((object) ("Could not find a segment with that name. (" + segmentName + ", " + (this.IsRightSide ? "Right" : "Left") + ")\nTrying again in " + (object) this.DelayBeforeSegmentIsRemoved + " seconds ..."));
+      Debug.LogWarning("Could not find a segment with that name. (" + segmentName + ", " + (this.IsRightSide ? "Right" : "Left") + ")\nTrying again in " + this.DelayBeforeSegmentIsRemoved + " seconds ...");
       this.StartCoroutine(this.RemoveSegmentSoon(segmentName));
     }
     else

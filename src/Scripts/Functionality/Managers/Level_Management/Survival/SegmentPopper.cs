@@ -17,7 +17,7 @@ public class SegmentPopper : MonoBehaviour
       return;
     if (this.IsRightSide && col.gameObject.layer == 8)
     {
-      Debug.LogWarning((object) "Ignoring incorrect character trigger:\nPlayer 1 went through Player 2's Segment Spawning Object.");
+      Debug.LogWarning("Ignoring incorrect character trigger:\nPlayer 1 went through Player 2's Segment Spawning Object.");
     }
     else
     {
@@ -27,7 +27,7 @@ public class SegmentPopper : MonoBehaviour
         this.StartCoroutine(this.IsRightSide ? SegmentManager.RightInstance.SummonNextSection(this) : SegmentManager.LeftInstance.SummonNextSection(this));
       }
       else
-        Debug.LogWarning((object) "Ignoring incorrect character trigger:\nPlayer 2 went through Player 1's Segment Spawning Object. Transition ignored.");
+        Debug.LogWarning("Ignoring incorrect character trigger:\nPlayer 2 went through Player 1's Segment Spawning Object. Transition ignored.");
     }
   }
 }

@@ -29,19 +29,19 @@ public class SegmentSubManager : MonoBehaviour
 
   private void Start()
   {
-    GameObject gameObject = new GameObject("segmentCollider", new System.Type[1]
+    GameObject segmentCollider = new GameObject("segmentCollider", new System.Type[1]
     {
       typeof (BoxCollider)
     });
-    gameObject.collider.isTrigger = true;
-    gameObject.transform.parent = this.transform;
-    Vector3 vector3 = (this.FirstTilePosition.localPosition + this.LastTilePosition.localPosition) / 2f;
-    vector3.z += 1.5f;
-    vector3.x = this._isRightSide ? -20f : -14f;
-    gameObject.transform.localPosition = vector3;
+    segmentCollider.collider.isTrigger = true;
+    segmentCollider.transform.parent = this.transform;
+    Vector3 colliderPosition = (this.FirstTilePosition.localPosition + this.LastTilePosition.localPosition) / 2f;
+    colliderPosition.z += 1.5f;
+    colliderPosition.x = this._isRightSide ? -20f : -14f;
+    segmentCollider.transform.localPosition = colliderPosition;
     Vector3 size = this.LastTilePosition.localPosition - this.FirstTilePosition.localPosition;
-    ((BoxCollider) gameObject.collider).size = new Vector3(60f, 100f, size.z + 30f);
-    SurvivalCollisionTrigger collisionTrigger = gameObject.AddComponent<SurvivalCollisionTrigger>();
+    ((BoxCollider) segmentCollider.collider).size = new Vector3(60f, 100f, size.z + 30f);
+    SurvivalCollisionTrigger collisionTrigger = segmentCollider.AddComponent<SurvivalCollisionTrigger>();
     collisionTrigger.GameObjectParentName = this.gameObject.name;
     collisionTrigger.IsRightSide = this._isRightSide;
     Vector3 localPosition = collisionTrigger.transform.localPosition;
@@ -51,11 +51,11 @@ public class SegmentSubManager : MonoBehaviour
 
   public void RefreshWithPrefabs(int segmentIncrement)
   {
-    float num1 = (this._isRightSide ? SegmentManager.RightInstance : SegmentManager.LeftInstance).CoinSpawnRate;
-    float num2 = (this._isRightSide ? SegmentManager.RightInstance : SegmentManager.LeftInstance).TrapSpawnRate;
-    if ((Object) this._coinPrefab == (Object) null || this._trapPrefabs == null)
+    float coinSpawnRate = (this._isRightSide ? SegmentManager.RightInstance : SegmentManager.LeftInstance).CoinSpawnRate;
+    float trapSpawnRate = (this._isRightSide ? SegmentManager.RightInstance : SegmentManager.LeftInstance).TrapSpawnRate;
+    if (this._coinPrefab == null || this._trapPrefabs == null)
     {
-      Debug.LogError((object) "Please add the appropriate prefabs to the SegmentManager objects.");
+      Debug.LogError("Please add the appropriate prefabs to the SegmentManager objects.");
     }
     else
     {
@@ -64,29 +64,29 @@ public class SegmentSubManager : MonoBehaviour
         block.gameObject.SetActive(true);
         block.ResetPosition();
         block.DelayToFall = Mathf.Max(11 - segmentIncrement * 2, 2);
-        if (block.OriginalMaterial != e_BlockMaterial.Stone && block.transform.childCount == 0 && PhotonNetwork.isMasterClient && (double) Random.Range(0, 100) > 100.0 - (double) num1)
+        if (block.OriginalMaterial != e_BlockMaterial.Stone && block.transform.childCount == 0 && PhotonNetwork.isMasterClient && (double) Random.Range(0, 100) > 100.0 - (double) coinSpawnRate)
         {
-          GameObject gameObject = PhotonNetwork.Instantiate("Prefabs/Collectables/Coin", block.transform.position + new Vector3(0.0f, (float) Random.Range(0, 9), 0.0f), Quaternion.identity, 0);
-          gameObject.transform.parent = block.transform;
+          GameObject coin = PhotonNetwork.Instantiate(COIN_PREFAB_PATH, block.transform.position + new Vector3(0.0f, (float) Random.Range(0, 9), 0.0f), Quaternion.identity, 0);
+          coin.transform.parent = block.transform;
         }
-        if (block.OriginalMaterial == e_BlockMaterial.Stone && PhotonNetwork.isMasterClient && (double) Random.Range(0, 100) > 100.0 - (double) num2)
+        if (block.OriginalMaterial == e_BlockMaterial.Stone && PhotonNetwork.isMasterClient && (double) Random.Range(0, 100) > 100.0 - (double) trapSpawnRate)
         {
-          bool flag1 = false;
-          bool flag2 = false;
+          bool flanked = false;
+          bool flankedLeftAndRight = false;
           RaycastHit hitInfo;
           if (Physics.Raycast(block.transform.position, Vector3.right, out hitInfo, 6f) && Physics.Raycast(block.transform.position, Vector3.left, out hitInfo, 6f))
           {
-            flag1 = true;
-            flag2 = true;
+            flanked = true;
+            flankedLeftAndRight = true;
           }
           if (Physics.Raycast(block.transform.position, Vector3.forward, out hitInfo, 6f) && Physics.Raycast(block.transform.position, Vector3.back, out hitInfo, 6f))
-            flag1 = true;
-          string str = flag1 ? this._trapPrefabs[Random.Range(0, this._trapPrefabs.Length)] : this._trapPrefabs[Random.Range(0, this._trapPrefabs.Length - 1)];
-          GameObject gameObject = PhotonNetwork.Instantiate("Prefabs/Blocks/Trap Blocks/" + str, block.transform.position, Quaternion.identity, 0);
-          if ((Object) gameObject != (Object) null)
+            flanked = true;
+          string trapName = flanked ? this._trapPrefabs[Random.Range(0, this._trapPrefabs.Length)] : this._trapPrefabs[Random.Range(0, this._trapPrefabs.Length - 1)];
+          GameObject trap = PhotonNetwork.Instantiate("Prefabs/Blocks/Trap Blocks/" + trapName, block.transform.position, Quaternion.identity, 0);
+          if (trap != null)
           {
-            if (flag2)
-              gameObject.transform.Rotate(Vector3.up, -90f);
+            if (flankedLeftAndRight)
+              trap.transform.Rotate(Vector3.up, -90f);
             block.Disappear();
           }
         }

@@ -32,9 +32,9 @@ public class PoolManager : MonoBehaviour
   private void CreateNormalTilesSet()
   {
     this.tileList = new List<GameObject>();
-    for (int index = 0; index < 200; ++index)
+    for (int index = 0; index < PoolManager.MAX_NORMAL_TILES; ++index)
     {
-      this.tileList.Add(Object.Instantiate((Object) this.tile_Prefab, this.transform.position, Quaternion.identity) as GameObject);
+      this.tileList.Add(Object.Instantiate(this.tile_Prefab, this.transform.position, Quaternion.identity) as GameObject);
       this.tileList[index].SetActive(false);
     }
   }
@@ -42,15 +42,15 @@ public class PoolManager : MonoBehaviour
   private void CreateTJumpTilesSet()
   {
     this.tJumpTileList = new List<GameObject>();
-    for (int index = 0; index < 75; ++index)
-      this.tJumpTileList.Add(Object.Instantiate((Object) this.tJump_Prefab, this.transform.position, Quaternion.identity) as GameObject);
+    for (int index = 0; index < PoolManager.MAX_TJUMP_TILES; ++index)
+      this.tJumpTileList.Add(Object.Instantiate(this.tJump_Prefab, this.transform.position, Quaternion.identity) as GameObject);
   }
 
   private void CreateTSlideTilesSet()
   {
     this.tSlideTileList = new List<GameObject>();
-    for (int index = 0; index < 75; ++index)
-      this.tSlideTileList.Add(Object.Instantiate((Object) this.tSlide_Prefab, this.transform.position, Quaternion.identity) as GameObject);
+    for (int index = 0; index < PoolManager.MAX_TSLIDE_TILES; ++index)
+      this.tSlideTileList.Add(Object.Instantiate(this.tSlide_Prefab, this.transform.position, Quaternion.identity) as GameObject);
   }
 
   private void Update()
@@ -69,7 +69,7 @@ public class PoolManager : MonoBehaviour
           return this.tileList[0];
         break;
     }
-    return (GameObject) null;
+    return null;
   }
 
   private void returnTiles()

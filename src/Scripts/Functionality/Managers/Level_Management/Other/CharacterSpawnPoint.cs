@@ -7,19 +7,19 @@ public class CharacterSpawnPoint : MonoBehaviour
 
   private void Start()
   {
-    bool flag = false;
+    bool spawnHere = false;
     if (PhotonNetwork.offlineMode)
-      flag = true;
+      spawnHere = true;
     else if (this.playerNo == 0 && PhotonNetwork.isMasterClient)
-      flag = true;
+      spawnHere = true;
     else if (this.playerNo == 1 && !PhotonNetwork.isMasterClient)
-      flag = true;
-    if (!flag)
+      spawnHere = true;
+    if (!spawnHere)
       return;
-    GameObject gameObject = PhotonNetwork.Instantiate("Prefabs/Characters/Goats/" + (object) this.characterToSpawn, this.transform.position, Quaternion.identity, 0);
-    gameObject.name = gameObject.name.Replace("(Clone)", string.Empty);
-    PlayerController component = gameObject.GetComponent<PlayerController>();
-    component.playerNo = this.playerNo;
+    GameObject character = PhotonNetwork.Instantiate("Prefabs/Characters/Goats/" + this.characterToSpawn, this.transform.position, Quaternion.identity, 0);
+    character.name = character.name.Replace("(Clone)", string.Empty);
+    PlayerController player = character.GetComponent<PlayerController>();
+    player.playerNo = this.playerNo;
   }
 
   private void OnDrawGizmos()

@@ -16,24 +16,24 @@ public class EndLevelTrigger : MonoBehaviour
 
   private void OnTriggerEnter(Collider col)
   {
-    PlayerController component = col.gameObject.GetComponent<PlayerController>();
-    if ((Object) component == (Object) null)
+    PlayerController player = col.gameObject.GetComponent<PlayerController>();
+    if (player == null)
       return;
-    this.playersInTrigger.Add(component);
+    this.playersInTrigger.Add(player);
     if (!this.isRealEndPoint)
       return;
-    CharacterEndPoint endPoint = this.GetEndPoint(component.playerNo);
-    if ((Object) endPoint == (Object) null)
+    CharacterEndPoint endPoint = this.GetEndPoint(player.playerNo);
+    if (endPoint == null)
       return;
-    component.MoveToEndPoint(endPoint);
+    player.MoveToEndPoint(endPoint);
   }
 
   private void OnTriggerExit(Collider col)
   {
-    PlayerController component = col.gameObject.GetComponent<PlayerController>();
-    if ((Object) component == (Object) null)
+    PlayerController player = col.gameObject.GetComponent<PlayerController>();
+    if (player == null)
       return;
-    this.playersInTrigger.Remove(component);
+    this.playersInTrigger.Remove(player);
   }
 
   private CharacterEndPoint GetEndPoint(int playerNo)
@@ -43,7 +43,7 @@ public class EndLevelTrigger : MonoBehaviour
       if (this.endpoints[index].playerNo == playerNo)
         return this.endpoints[index];
     }
-    return (CharacterEndPoint) null;
+    return null;
   }
 
   private void OnDrawGizmos()

@@ -90,7 +90,7 @@ public class DialogBuyItem : MonoBehaviour {
             transform.localScale = val;
         }, duration: .4f, easing: EaseType.OutExpo, complete: (object data) => {
             disappearTween = -1;
-        }, horizontalUpdate: true);
+        }, realTime: true);
 
         yield return new WaitForSeconds(.41f);
 
@@ -111,19 +111,19 @@ public class DialogBuyItem : MonoBehaviour {
             bubble.transform.localScale = val;
         }, duration: .4f, easing: EaseType.OutExpo, complete: (object data) => {
             txt.gameObject.SetActive(true);
-        }, horizontalUpdate: true);
+        }, realTime: true);
 
         yield return new WaitForSeconds(.4f);
 
         Tweener.Tween(Vector3.zero, btnPay_scale, (val, data) => {
             btnPay.transform.localScale = val;
-        }, duration: .6f, easing: EaseType.OutExpo, horizontalUpdate: true);
+        }, duration: .6f, easing: EaseType.OutExpo, realTime: true);
 
         yield return new WaitForSeconds(.3f);
 
         Tweener.Tween(Vector3.zero, btnPay_scale, (val, data) => {
             btnNah.transform.localScale = val;
-        }, duration: .6f, easing: EaseType.OutExpo, horizontalUpdate: true);
+        }, duration: .6f, easing: EaseType.OutExpo, realTime: true);
 
         _active = true;
     }

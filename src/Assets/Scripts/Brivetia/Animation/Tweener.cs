@@ -30,14 +30,14 @@ namespace Brivetia.Animation
 
 		/// <summary>
 		/// Tweens a vector from one value to another, calling update each frame with the eased value and complete at the end.
-		/// With horizontalUpdate the tween runs on real time, unaffected by Time.timeScale.
+		/// With realTime the tween runs on real time, unaffected by Time.timeScale.
 		/// </summary>
 		/// <returns>The tween's id.</returns>
 		public static int Tween(Vector3 from, Vector3 to, TweenUpdateDelegate update, float duration = 1f, EaseType easing = EaseType.Linear,
-			TweenCompleteDelegate complete = null, bool horizontalUpdate = false, object data = null)
+			TweenCompleteDelegate complete = null, bool realTime = false, object data = null)
 		{
 			int id = _nextId++;
-			runner.Add(id, from, to, update, duration, GetEase(easing), complete, horizontalUpdate, data);
+			runner.Add(id, from, to, update, duration, GetEase(easing), complete, realTime, data);
 			return id;
 		}
 
@@ -46,7 +46,7 @@ namespace Brivetia.Animation
 		/// </summary>
 		/// <returns>The tween's id.</returns>
 		public static int Fade(GameObject target, float alpha, float duration = 1f, float? from = null, EaseType easing = EaseType.Linear,
-			object data = null, TweenCompleteDelegate complete = null, bool horizontalUpdate = false)
+			object data = null, TweenCompleteDelegate complete = null, bool realTime = false)
 		{
 			Renderer[] renderers = target.GetComponentsInChildren<Renderer>();
 			float[] starts = new float[renderers.Length];
@@ -57,7 +57,7 @@ namespace Brivetia.Animation
 			{
 				for (int i = 0; i < renderers.Length; i++)
 					SetAlpha(renderers[i], starts[i] + (alpha - starts[i]) * value.x);
-			}, duration, easing, complete, horizontalUpdate, data);
+			}, duration, easing, complete, realTime, data);
 		}
 
 		/// <summary>
